@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BackgroundImages : MonoBehaviour {
+
+	public Sprite[] images;
+}

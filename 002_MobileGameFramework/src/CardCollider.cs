@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CardCollider : MonoBehaviour 
+{
+    public Card card;
+
+	public void TouchDown ()
+    {
+        card.TouchDown();
+    }
+}

@@ -1,0 +1,50 @@
+using I2.Loc;
+
+public class ChallengeCardsWithoutFace : Challenge
+{
+    public ChallengeCardsWithoutFace (int targetQuantity)
+    {
+        this.challengeType = ChallengeHandler.ChallengeType.Quantity;
+
+        this.targetQuantity = targetQuantity;
+        this.challengeFinished = false;
+        this.challengeFailed = false;
+        this.description = LocalizationManager.GetTranslation("challengeCardsWithoutFace").Replace("$x", targetQuantity.ToString());
+    }
+
+    public override void Init (bool isFinished)
+    {
+        this.currentQuantity = 0;
+
+        this.challengeFinished = isFinished;
+        this.challengeFailed = false;
+    }
+
+    public override void DrawCard()
+    {
+        this.currentQuantity = 0;
+        challengeHandler.UpdateUI();
+    }
+
+    public override void CardMatched(Card card)
+    {
+        if (this.challengeFinished == true)
+        {
+            return;
+        }
+        if (card.value == 11 || card.value == 12 || card.value == 13)
+        {
+            this.currentQuantity = 0;
+        }
+        else
+        {
+            this.currentQuantity++;
+        }
+        challengeHandler.UpdateUI();
+        if (this.currentQuantity >= this.targetQuantity)
+        {
+            this.challengeFinished = true;
+            challengeHandler.ChallengeFinished();
+        }
+    }
+}

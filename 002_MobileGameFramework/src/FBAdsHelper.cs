@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class FBAdsHelper : MonoBehaviour {
+
+	void Start ()
+	{
+	    DontDestroyOnLoad(this.gameObject);
+	}
+}

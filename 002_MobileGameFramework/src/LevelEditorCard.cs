@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class LevelEditorCard : MonoBehaviour
+{
+    public CardType.Type cardType;
+    public int tutorialValue;
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace MobileGameFramework.Leaderboards
+{
+	public class LeaderboardConfiguration : MonoBehaviour
+	{
+		public LeaderboardData[] leaderboardData;
+	}
+}

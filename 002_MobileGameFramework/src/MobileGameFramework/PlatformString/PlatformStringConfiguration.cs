@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace MobileGameFramework.PlatformString
+{
+    public class PlatformStringConfiguration : MonoBehaviour
+    {
+        public PlatformStringData[] stringData;
+    }
+}

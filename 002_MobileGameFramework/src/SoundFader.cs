@@ -1,0 +1,63 @@
+/*
+ * Added at runtime to an AudioSource's object to fade its volume over time seconds, after which it
+ * removes itself.
+ */
+using UnityEngine;
+
+public class SoundFader : MonoBehaviour {
+    public float volumeDefault;
+    public float volumeTarget;
+    public float time;
+
+    AudioSource audioSource;
+    float timeCounter;
+    float currVolume;
+    float startVolume;
+
+    void Start()
+    {
+        audioSource = GetComponent<AudioSource>();
+
+        currVolume = audioSource.volume;
+        startVolume = currVolume;
+
+        timeCounter = time;
+
+        // Removes only this component after time seconds, whether or not the fade finished, since
+        // Update does not advance while the source is not playing.
+        Destroy(this, time);
+    }
+
+	void Update(){
+        if (timeCounter > 0 && audioSource.isPlaying)
+        {
+            // val runs from 0 to 1: with time 2, after 0.5 s the counter is 1.5 and val is 0.25,
+            // so a fade-out from 1 gives 0.75 and snaps to 0 once it drops below 0.1.
+            timeCounter -= Time.deltaTime;
+
+            //normale zeitdilatation
+            float val = 1.0f - (timeCounter / time);
+
+            if (currVolume != volumeTarget)
+            {
+                //if we are fading out
+                if (startVolume > volumeTarget)
+                {
+                    currVolume = startVolume - (startVolume * val);
+
+                    if (currVolume < 0.1f)
+                    {
+                        currVolume = 0;
+                    }
+                }
+                //else fade in
+                else
+                {
+                    currVolume = volumeTarget * val;
+                }
+            }
+
+            audioSource.volume = volumeDefault * SoundManager.instance.GetGlobalVolumeForSound(audioSource.name) * currVolume;
+        }
+    }
+}

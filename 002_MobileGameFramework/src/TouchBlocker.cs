@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class TouchBlocker : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
