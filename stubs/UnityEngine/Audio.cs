@@ -1,0 +1,43 @@
+// Stand-in for the Unity engine's audio: clips and sources keep their state and play nothing.
+namespace UnityEngine
+{
+	public class AudioClip : Object
+	{
+		public float length => 0f;
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1f;
+		public float pitch = 1f;
+		public bool loop;
+		public bool mute;
+		[System.NonSerialized] bool playing;
+		[System.NonSerialized] float startedAt;
+		[System.NonSerialized] internal AudioClip lastOneShot;
+
+		/// <summary>Playing from Play until Stop, or for the clip's length when it does not loop.</summary>
+		public bool isPlaying => playing && (loop || (clip != null && Time.time < startedAt + clip.length));
+
+		public float time { get; set; }
+
+		public void Play()
+		{
+			playing = true;
+			startedAt = Time.time;
+			time = 0;
+		}
+
+		public void PlayDelayed(float delay)
+		{
+			Play();
+			startedAt = Time.time + delay;
+		}
+
+		public void Stop() => playing = false;
+		public void Pause() => playing = false;
+		public void PlayOneShot(AudioClip oneShot) => lastOneShot = oneShot;
+		public void PlayOneShot(AudioClip oneShot, float volumeScale) => lastOneShot = oneShot;
+	}
+}

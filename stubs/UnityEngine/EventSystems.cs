@@ -1,0 +1,13 @@
+// Stand-in for UnityEngine.EventSystems: the pointer interfaces that scripts implement; the host's
+// event system calls them.
+namespace UnityEngine.EventSystems
+{
+	public class PointerEventData
+	{
+		public Vector2 position;
+	}
+
+	public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+	public interface IPointerEnterHandler { void OnPointerEnter(PointerEventData eventData); }
+	public interface IPointerExitHandler { void OnPointerExit(PointerEventData eventData); }
+}
