@@ -4,7 +4,10 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class Sprite : Object { }
+	public class Sprite : Object
+	{
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { name = texture.name };
+	}
 
 	public class Texture : Object { }
 

@@ -8,6 +8,7 @@ public class TouchInputTests : StandInTest
 	[Fact]
 	public void TapReachesListenersAsBeganThenEnded()
 	{
+		if (RunInFreshApp()) return;
 		var seen = new List<(Vector2, TouchPhase)>();
 		TouchInput.TouchInputEventHandler listener = e => seen.Add((e.touchPosition, e.touchPhase));
 		TouchInput.OnTouch += listener;
