@@ -5,7 +5,6 @@ namespace MobileGameFramework
 	public class CurrentPlatform 
 	{
 		public static CurrentPlatform instance { get { return _instance; } }
-		private static readonly CurrentPlatform _instance = new CurrentPlatform();
 
 		public static string EDITOR = "Editor";
 		public static string IOS = "iOS";
@@ -13,6 +12,7 @@ namespace MobileGameFramework
 		public static string FIREOS = "FireOS";
         public static string PHONE = "PHONE";
         public static string TABLET = "TABLET";
+		private static readonly CurrentPlatform _instance = new CurrentPlatform();
 
 		public string platform { get; private set;}
         public string device { get; private set; }

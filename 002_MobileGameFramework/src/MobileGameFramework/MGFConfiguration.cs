@@ -143,7 +143,7 @@ namespace MobileGameFramework
             }
             else if(GetComponent<AnalyticsConfiguration>().serviceProvider == AnalyticsProvider.ServiceProvider.Adjust)
             {
-                Instantiate(GetComponent<AnalyticsConfiguration>().gameAnalyticsObject);
+                Instantiate(GetComponent<AnalyticsConfiguration>().adjustObject);
             }
 
             MGF.analytics.Init(GetComponent<AnalyticsConfiguration>());
