@@ -95,9 +95,9 @@ public class CoinShop : MonoBehaviour {
 
     private void OnEnable()
     {
-        MobileGameFramework.MGF.ads.OnUnskippableVideoAdFinishedEvent += new MobileGameFramework.Ads.AdManager.AdEventHandler(OnUnskippableVideoAdFinished);
-        MobileGameFramework.MGF.ads.OnUnskippableVideoAdAbortedEvent += new MobileGameFramework.Ads.AdManager.AdEventHandler(OnUnskippableVideoAdAborted);
-        MobileGameFramework.MGF.ads.OnUnskippableVideoAdOpenedEvent += new MobileGameFramework.Ads.AdManager.AdEventHandler(OnUnskippableVideoAdOpended);
+        MGF.ads.OnUnskippableVideoAdFinishedEvent += new MobileGameFramework.Ads.AdManager.AdEventHandler(OnUnskippableVideoAdFinished);
+        MGF.ads.OnUnskippableVideoAdAbortedEvent += new MobileGameFramework.Ads.AdManager.AdEventHandler(OnUnskippableVideoAdAborted);
+        MGF.ads.OnUnskippableVideoAdOpenedEvent += new MobileGameFramework.Ads.AdManager.AdEventHandler(OnUnskippableVideoAdOpended);
 
         if(MobileGameFramework.CurrentPlatform.instance.platform != MobileGameFramework.CurrentPlatform.FIREOS) {
             IronSourceEvents.onRewardedVideoAvailabilityChangedEvent += VideoAvailabilityChangedEvent;
@@ -121,9 +121,9 @@ public class CoinShop : MonoBehaviour {
 
     void OnDisable()
     {
-		MobileGameFramework.MGF.ads.OnUnskippableVideoAdFinishedEvent -= new MobileGameFramework.Ads.AdManager.AdEventHandler(OnUnskippableVideoAdFinished);
-		MobileGameFramework.MGF.ads.OnUnskippableVideoAdAbortedEvent -= new MobileGameFramework.Ads.AdManager.AdEventHandler(OnUnskippableVideoAdAborted);
-		MobileGameFramework.MGF.ads.OnUnskippableVideoAdOpenedEvent -= new MobileGameFramework.Ads.AdManager.AdEventHandler(OnUnskippableVideoAdOpended);
+		MGF.ads.OnUnskippableVideoAdFinishedEvent -= new MobileGameFramework.Ads.AdManager.AdEventHandler(OnUnskippableVideoAdFinished);
+		MGF.ads.OnUnskippableVideoAdAbortedEvent -= new MobileGameFramework.Ads.AdManager.AdEventHandler(OnUnskippableVideoAdAborted);
+		MGF.ads.OnUnskippableVideoAdOpenedEvent -= new MobileGameFramework.Ads.AdManager.AdEventHandler(OnUnskippableVideoAdOpended);
 
         if(MobileGameFramework.CurrentPlatform.instance.platform != MobileGameFramework.CurrentPlatform.FIREOS) {
             IronSourceEvents.onRewardedVideoAvailabilityChangedEvent -= VideoAvailabilityChangedEvent;
@@ -403,7 +403,7 @@ public class CoinShop : MonoBehaviour {
 
 			SoundManager.instance.LoopSoundWithDelay (SoundManager.snd_menu_music, 1);
 			SoundManager.instance.ChangeVolumeSound (SoundManager.snd_menu_music, 0);
-			SoundManager.instance.FadeSoundWithDelay (SoundManager.snd_menu_music, 1 , 2);
+			SoundManager.instance.FadeSoundWithDelay (SoundManager.snd_menu_music, 1 , 2, 1);
 		}
 
 		coinCounter.StopCoinAnimation ();

@@ -295,7 +295,7 @@ public class GameUI : MonoBehaviour {
             Debug.LogError("Add 'mapBonusBackgroundImageHolderODR' to the scene!");
         }
 
-        BackgroundImage.GetComponent<Image>().sprite = mapBackgroundImageHolder.GetComponent<BackgroundImageHolder>().sprites[backgroundImageIndex];
+        BackgroundImage.GetComponent<Image>().sprite = mapBackgroundImageHolder.GetComponent<BackgroundImages>().images[backgroundImageIndex];
 
         ///////////////////////////////////////////
         
@@ -357,7 +357,7 @@ public class GameUI : MonoBehaviour {
         if (showChallengePopup)
         {
             gameCore.DisableInputs();
-            challengePopup.Show(GameCore.levelID);
+            challengePopup.Show(GameCore.levelID, true);
             showChallengePopup = false;
             return true;
         }
@@ -1161,7 +1161,7 @@ public class GameUI : MonoBehaviour {
             }
             if (gameCore.DoesCardMatchesWastePileTop(cardOnBoard) && cardOnBoard.isOnTop)
             {
-                if (cardOnBoard.cardType == CardType.Type.Normal || cardOnBoard.cardType == CardType.Type.Coins)
+                if (cardOnBoard.cardType == CardType.Type.Standard || cardOnBoard.cardType == CardType.Type.Coins)
                 {
                     allCardsAreMulticolored = false;
                     break;
@@ -1219,7 +1219,7 @@ public class GameUI : MonoBehaviour {
         // Remove touch blocker
         touchBlocker.SetActive(false);
         finishedALevelThisSession = true;
-        gameOverPopup.Show(GameCore.levelID);
+        gameOverPopup.Show(GameCore.levelID, false);
 
     }
 
@@ -1336,7 +1336,7 @@ public class GameUI : MonoBehaviour {
         if (showChallengePopup)
         {
             gameCore.DisableInputs();
-            challengePopup.Show(GameCore.levelID);
+            challengePopup.Show(GameCore.levelID, false);
             showChallengePopup = false;
         }
         else if (showRefillPopup)

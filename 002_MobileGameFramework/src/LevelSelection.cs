@@ -1244,7 +1244,7 @@ public class LevelSelection : MonoBehaviour
 		public void OpenChallengePopup(int level){
 			touchBlocker.SetActive(true);
 			StartCoroutine(RemoveTouchBlocker(0.5f));
-			challengePopup.Show(level);
+			challengePopup.Show(level, true);
 		}
 
 		public void ShowIconTutorial()

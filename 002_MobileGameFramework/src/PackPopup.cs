@@ -49,10 +49,10 @@ public class PackPopup : MonoBehaviour
             buyButton.interactable = false;
 
         contentHolder.transform.localScale = new Vector3(0, 0, 0);
-        RCTween.ScaleIn(contentHolder, 0.5f, 0, RCTween.EaseType.easeOutBack);
+        RCTween.ScaleIn(contentHolder, 0.5f, 0, RCTween.EaseType_easeOutBack);
 
         ColorTool.SetAlpha(fader, 0);
-        RCTween.FadeIn(fader, 0.5f, 0, RCTween.EaseType.linear, 0.8f);
+        RCTween.FadeIn(fader, 0.5f, 0, RCTween.EaseType_linear, 0.8f);
     }
 
     public void Hide()

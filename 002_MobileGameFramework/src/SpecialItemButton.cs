@@ -112,7 +112,7 @@ public class SpecialItemButton : MonoBehaviour
 
             yield return new WaitForSeconds(delay);
 
-            if (topCards[0].cardType != Card.CardType.CLASSIC)
+            if (topCards[0].cardType != CardType.Type.Standard)
             {
                 gameCore.HandleSpecialBoardCard(topCards[0]);
             }
@@ -144,7 +144,7 @@ public class SpecialItemButton : MonoBehaviour
         //first look for cards on top which are not special
         foreach (Card card in board)
         {
-            if(card.isOnTop && card.cardType == Card.CardType.CLASSIC)
+            if(card.isOnTop && card.cardType == CardType.Type.Standard)
             {
                 availableTopCards.Add(card);
             }
