@@ -82,7 +82,8 @@ public static class Player
 		Host.Click(popup.playButton.isActiveAndEnabled ? popup.playButton : popup.playButton2);
 		Wait(() => SceneName == GameCore.GetGameSceneName(), "the race");
 		var ui = Object.FindObjectOfType<GameUI>();
-		Wait(() => !ui.touchBlocker.activeSelf, "the deal");
+		Host.Step();
+		Wait(() => !ui.touchBlocker.activeSelf || ui.challengePopup.gameObject.activeSelf || ui.refillPopup.gameObject.activeSelf, "the deal");
 	}
 
 	/// <summary>Taps a matching top card where there is one, else the stock, else ends the race; true when it was won.</summary>
@@ -94,7 +95,14 @@ public static class Player
 		for (int moves = 0; moves < 300; moves++)
 		{
 			if (ui.gameOverPopup.gameObject.activeSelf || ui.gameLostPopup.gameObject.activeSelf) break;
-			if (!Wait(() => !ui.touchBlocker.activeSelf || ui.gameOverPopup.gameObject.activeSelf || ui.gameLostPopup.gameObject.activeSelf, null, 10f)) break;
+			if (ui.refillPopup.gameObject.activeSelf)
+			{
+				// The refill popup before the race: play on with the horseshoes as they are (or refilled, when always-refill is on).
+				Host.Click(ui.refillPopup.contentHolder.transform.Find("PlayButton").GetComponent<Button>());
+				Host.StepSeconds(1.2f);
+				continue;
+			}
+			if (!ui.challengePopup.gameObject.activeSelf && !Wait(() => !ui.touchBlocker.activeSelf || ui.gameOverPopup.gameObject.activeSelf || ui.gameLostPopup.gameObject.activeSelf, null, 10f)) break;
 			if (ui.challengePopup.gameObject.activeSelf)
 			{
 				// The challenge popup (at the start, or when the challenge is completed): go on racing.
@@ -145,6 +153,8 @@ public static class Player
 		return false;
 	}
 
+	static bool Shown(Component c) => c.transform.localScale.x >= 1f;
+
 	static bool Say(string what)
 	{
 		say?.Invoke(what);
@@ -162,7 +172,8 @@ public static class Player
 		{
 			var popup = ui.gameOverPopup;
 			say?.Invoke("presses next on the result popup");
-			Wait(() => Host.Click(popup.nextButton) || Host.Click(popup.nextButton2) || Host.Click(popup.replayPurseButton), "the result popup's buttons", 10f);
+			// The buttons grow in once the stars and their coins are shown: a user presses one that can be seen.
+			Wait(() => Shown(popup.nextButton) && Host.Click(popup.nextButton) || Shown(popup.nextButton2) && Host.Click(popup.nextButton2) || Shown(popup.replayPurseButton) && Host.Click(popup.replayPurseButton), "the result popup's buttons", 10f);
 		}
 		else
 		{

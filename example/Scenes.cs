@@ -21,6 +21,8 @@ public static class Scenes
 	/// <summary>The levels that have a prefab and a dot on the map: the first map part (ten tracks of 18), and the first bonus track.</summary>
 	public const int LevelCount = 180;
 	public const int BonusLevelCount = 18;
+	/// <summary>The first track of the second map part (levels 181 to 198): its dots, so that the map parts can be travelled between.</summary>
+	public const int SecondPartLevelCount = 18;
 	public const string StartScreenName = "StartScreen";
 
 	static GameObject[] levels, bonusLevels;
@@ -28,7 +30,7 @@ public static class Scenes
 	/// <summary>Registers a builder for every scene that the code loads.</summary>
 	public static void Register()
 	{
-		levels = Enumerable.Range(1, LevelCount).Select(id => LevelPrefab("Level" + id, id)).ToArray();
+		levels = Enumerable.Range(1, LevelCount + SecondPartLevelCount).Select(id => LevelPrefab("Level" + id, id)).ToArray();
 		bonusLevels = Enumerable.Range(1, BonusLevelCount).Select(id => LevelPrefab("BonusLevel" + id, id)).ToArray();
 		Prefab<UICoin>("CoinPrefab").gameObject.AddComponent<Animator>();
 		Prefab<AddCoinsLabel>("AddCoinsLabelPrefab");
@@ -89,11 +91,18 @@ public static class Scenes
 		var store = Add<GlobalStoreHandler>("GlobalStoreHandler");
 		store.storeCamera = Obj("StoreCamera", store.transform).AddComponent<Camera>();
 		CoinShop(store.transform);
-		Add<PrivacyConsentHandler>("PrivacyConsentHandler");
+		var privacy = Add<PrivacyConsentHandler>("PrivacyConsentHandler");
 		Add<NotificationTracker>("NotificationTracker");
 		Add<HapticFeedbackController>("HapticFeedbackController");
 		Add<NativeAdHandler>("NativeAdHandler");
 		Finish();
+		var club = store.subscriptionPopup;
+		club.buyButtons = new[] { "subWeekly", "subMonthly", "subYearly" }.Select(id => Obj(id + "Button", club.contentHolder.transform).OnClick(() => club.BuyButtonPressed(id))).ToArray();
+		Obj("JoinButton", store.subscriptionPromoPopup.contentHolder.transform).OnClick(store.subscriptionPromoPopup.JoinButtonPressed);
+		var consent = privacy.consentPopup;
+		Obj("YesButton", consent.contentHolder1.transform).OnClick(consent.YesButtonPressed);
+		Obj("NoButton", consent.contentHolder1.transform).OnClick(consent.NoButtonPressed);
+		Obj("AgreeButton", consent.contentHolder2.transform).OnClick(consent.AgreeButtonPressed);
 		store.starterPackPopup.storeItemID = "starterPack";
 		store.holidayPackPopup.storeItemID = "holidayPack";
 		store.weekendPackPopup.storeItemID = "weekendPack";
@@ -105,12 +114,15 @@ public static class Scenes
 		var shop = Add<CoinShop>("CoinShop", parent, false);
 		shop.gameObject.AddComponent<FacebookFriendInvite>();
 		shop.facebookLoginButton.OnClick(shop.LoginWithFacebookButtonPressed);
+		Obj("CloseButton", shop.contentHolder.transform).OnClick(shop.CloseButtonPressed);
+		Obj("RestoreButton", shop.restorePanel.transform).OnClick(shop.RestoreButtonPressed);
 		Obj("CoinTargetPositionShop", shop.transform);
 		var content = shop.contentHolder.transform;
 		GameObject[] Objects(string name, int count) => Enumerable.Range(1, count).Select(i => Obj(name + i, content)).ToArray();
 		GameObject[] Buttons(string name, int firstID, int count) =>
 			Enumerable.Range(firstID, count).Select(id => { var b = Obj(name + (id - firstID + 1), content); b.OnClick(() => shop.BuyButtonPressed(id)); return b; }).ToArray();
 		shop.initialOfferElements = Objects("InitialOffer", 4);
+		foreach (var offer in shop.initialOfferElements) offer.SetActive(false);
 		shop.allOfferElements = Objects("Offer", 4);
 		shop.packElements = Objects("Pack", 4);
 		shop.animations = Objects("Glow", 10).Select(go => go.AddComponent<Animator>()).ToArray();
@@ -191,6 +203,7 @@ public static class Scenes
 		selection.clubButton.OnClick(selection.SubscriptionButtonPressed);
 		selection.trackNameHolder = Add<TrackNameHolder>("TrackNameHolder", canvas);
 		selection.trackNameHolder.gameObject.AddComponent<Animator>();
+		Obj("CoinShopButton", canvas).OnClick(selection.CoinShopButtonPressed);
 		Obj("TravelLeftButton", canvas).OnClick(selection.TravelLeftButtonPressed);
 		Obj("TravelRightButton", canvas).OnClick(selection.TravelRightButtonPressed);
 		Obj("CoinTargetPosition", canvas);
@@ -200,6 +213,9 @@ public static class Scenes
 		Obj("Holder", selection.tutorialBonusPopup.transform);
 
 		LoginRewardPopup(canvas);
+		var sponsorship = Add<SponsorshipUI>("SponsorshipUI", canvas);
+		sponsorship.gameObject.OnClick(sponsorship.SponsorshipButtonPressed);
+		Add<SponsorshipPopup>("SponsorshipPopup", canvas, false);
 		var bar = Add<BottomBarMenu>("BottomBarMenu", canvas);
 		bar.buttonMain = Obj("ButtonMain", bar.transform);
 		bar.buttonBonus = Obj("ButtonBonus", bar.transform);
@@ -208,9 +224,11 @@ public static class Scenes
 		bar.buttonBonusActiveGfx.AddComponent<Image>();
 
 		// The dots of this map part, each under a track holder (a dot moves itself up to the map's content).
-		int count = bonus ? BonusLevelCount : Array.IndexOf(LevelSelection.mapSceneNames, sceneName) == 0 ? LevelCount : 0;
+		int part = Array.IndexOf(LevelSelection.mapSceneNames, sceneName);
+		int first = bonus ? 1 : part * LevelCount + 1;
+		int count = bonus ? BonusLevelCount : part == 0 ? LevelCount : part == 1 ? SecondPartLevelCount : 0;
 		var track = Obj("Track", selection.mapPartContent.transform);
-		for (int id = 1; id <= count; id++)
+		for (int id = first; id < first + count; id++)
 		{
 			var dot = Add<LevelDot>("LevelDot" + id, track.transform);
 			dot.tag = "MapDot";
@@ -218,7 +236,7 @@ public static class Scenes
 			dot.isBonusLevel = bonus;
 			dot.levelPrefabs = prefabs;
 			dot.levelSelection = selection;
-			dot.transform.localPosition = new Vector3(200 * id, 300 + 100 * (id % 3), 0);
+			dot.transform.localPosition = new Vector3(200 * (id - first + 1), 300 + 100 * (id % 3), 0);
 			dot.gameObject.OnClick(dot.ModuleButtonPressed);
 			dot.bubble.AddComponent<Button>();
 			dot.dotBasic.AddComponent<Image>();
@@ -226,7 +244,35 @@ public static class Scenes
 			dot.bubbleIconHolder.AddComponent<Image>();
 			if (id == 4) selection.levelDotItemTutorial = dot;
 		}
+		if (part == 0) selection.nextMapPartButton.OnClick(() => selection.NextMapButtonPressed(LevelSelection.mapSceneNames[1]));
+		if (bonus)
+		{
+			// The bonus map's page backgrounds, six levels a page.
+			var pages = Obj("PageBackgrounds", canvas).transform;
+			Add<BonusLevelSelection>("BonusLevelSelection", canvas).backgroundImages = Enumerable.Range(1, 3).Select(i => Obj("PageBackground" + i, pages).AddComponent<Image>()).ToList();
+		}
 		Finish();
+		MapMenus(selection, canvas);
+	}
+
+	/// <summary>The map's menu button with the options popup, the achievements button with the hall of fame popup, and the rate-us popup's two steps.</summary>
+	static void MapMenus(LevelSelection selection, Transform canvas)
+	{
+		Obj("MenuButton", canvas).OnClick(selection.MenuButtonPressed);
+		var options = selection.optionsPopup;
+		options.musicButton.gameObject.OnClick(options.MusicButtonPressed);
+		options.soundButton.gameObject.OnClick(options.SoundButtonPressed);
+		options.notificationsButton.gameObject.OnClick(options.NotificationsButtonPressed);
+		Obj("CloseButton", options.contentHolder.transform).OnClick(options.CloseButtonPressed);
+		selection.achievementsButtonImage.gameObject.OnClick(selection.AchievementsButtonPressed);
+		var hall = selection.hallOfFamePopup;
+		hall.achievementsButtonGPlay.OnClick(hall.AchievementsButtonPressed);
+		hall.leaderboardsButtonGPlay.OnClick(hall.LeaderboardsButtonPressed);
+		var rate = selection.rateUsPopup;
+		Obj("YesButton", rate.step1.transform).OnClick(rate.YesButtonPressed);
+		Obj("NotReallyButton", rate.step1.transform).OnClick(rate.NotReallyButtonPressed);
+		Obj("OkSureButton", rate.step2.transform).OnClick(rate.OkSureButtonPressed);
+		Obj("NoThanksButton", rate.step2.transform).OnClick(rate.NoThanksButtonPressed);
 	}
 
 	/// <summary>The daily reward popup with its seven days (day 4 and 7 are named so: their animation asks).</summary>
@@ -263,6 +309,17 @@ public static class Scenes
 		refill.horseshoes = Enumerable.Range(2, 8).Select(id => Obj("RefillHorseshoe" + id, refill.horseshoeHolder.transform).AddComponent<RefillHorseshoe>()).ToArray();
 		refill.alwaysRefillToggle.onValueChanged.AddListener(refill.AlwaysRefillButtonPressed);
 		Obj("PlayButton", refill.contentHolder.transform).OnClick(refill.PlayButtonPressed);
+	}
+
+	/// <summary>The level editor's scene as a designer opens it: the editor and a level prefab placed in
+	/// it under the prefab's name, its cards with their editor buttons.</summary>
+	public static void BuildLevelEditor(int level)
+	{
+		MainCamera();
+		Obj("Editor").AddComponent<LevelEditor>();
+		var holder = UnityEngine.Object.Instantiate(levels[level - 1]);
+		holder.name = levels[level - 1].name;
+		foreach (var card in holder.GetComponentsInChildren<LevelEditorCard>()) card.gameObject.AddComponent<LevelEditorCardButtons>();
 	}
 
 	static LevelPrefabs LevelPrefabs()
@@ -324,11 +381,32 @@ public static class Scenes
 		var lost = Add<GameLostPopup>("GameLostPopup", canvas, false);
 		Obj("MapButton", lost.transform).OnClick(lost.MapButtonPressed);
 		Obj("RetryButton", lost.transform).OnClick(lost.RetryButtonPressed);
+		Add<QuitWarningPopup>("QuitWarningPopup", canvas, false);
 		Finish();
+		GameMenu(ui, canvas);
 		ui.sprintButton.itemID = "sprint";
 		ui.sprintButton.itemButton.onClick.AddListener(ui.SprintButtonPresssed);
 		ui.wildcardButton.itemID = "wildcard";
 		ui.wildcardButton.itemButton.onClick.AddListener(ui.WildcardButtonPressed);
+	}
+
+	/// <summary>The race's menu button, the game menu's and the quit warning's buttons, and the result popup's purse buttons.</summary>
+	static void GameMenu(GameUI ui, Transform canvas)
+	{
+		Obj("MenuButton", canvas).OnClick(ui.MenuButtonPressed);
+		var menu = ui.gameMenu;
+		Obj("RestartButton", menu.transform).OnClick(menu.RestartButtonPressed);
+		Obj("MainMenuButton", menu.transform).OnClick(menu.MainMenuButtonPressed);
+		Obj("OptionsButton", menu.transform).OnClick(menu.OptionsButtonPressed);
+		Obj("CloseButton", menu.transform).OnClick(menu.CloseButtonPressed);
+		Obj("CloseButton", menu.OptionsPopup.contentHolder.transform).OnClick(menu.OptionsPopup.CloseButtonPressed);
+		var quit = ui.quitWarningPopup;
+		quit.quitButtonNoAd.OnClick(quit.QuitButtonPressed);
+		Obj("CloseButton", quit.contentHolderNoAd.transform).OnClick(quit.CloseButtonPressed);
+		var result = ui.gameOverPopup;
+		result.purseButton.onClick.AddListener(result.ClaimPursePressed);
+		result.replayPurseButton.onClick.AddListener(result.ReplayButtonPressed);
+		Obj("GotItButton", result.purseOverlay.transform).OnClick(result.GotItPressed);
 	}
 
 	/// <summary>A card as the card prefab holds it: face and back sprites, highlights, the sprint effect,
@@ -369,7 +447,7 @@ public static class Scenes
 			Enumerable.Range(0, 10).Select(i => i - 4.5f).ToArray(),
 		};
 		// Some levels hold a special card in the bottom row, as designed levels do.
-		var special = id switch { 2 => CardType.Type.Coins, 3 => CardType.Type.Bomb, 5 => CardType.Type.ExtraCards, 6 => CardType.Type.FreeWildCard, 9 => CardType.Type.Sprint, _ => CardType.Type.Standard };
+		var special = id switch { 2 or 18 => CardType.Type.Coins, 3 => CardType.Type.Bomb, 5 => CardType.Type.ExtraCards, 6 => CardType.Type.FreeWildCard, 9 => CardType.Type.Sprint, _ => CardType.Type.Standard };
 		config.containsGoldCard = special == CardType.Type.Coins;
 		config.containsWildCard = special == CardType.Type.FreeWildCard;
 		config.containsSprintCard = special == CardType.Type.Sprint;

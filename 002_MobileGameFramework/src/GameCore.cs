@@ -119,7 +119,8 @@ public class GameCore : MonoBehaviour
         }
         ChallengeHandler.instance.SetGameCore(this);
         ChallengeHandler.instance.SetUI(FindObjectOfType<ChallengeUI>());
-        if (isBonusLevel)
+        // a level's challenge is unlocked by its three stars
+        if (isBonusLevel || !UserData.starsInModules.ContainsKey(levelID) || UserData.starsInModules[levelID] < 3)
         {
             ChallengeHandler.instance.NoChallenge();
         }
@@ -824,7 +825,7 @@ public class GameCore : MonoBehaviour
         }
         gameOver = true;
         gameUI.gameEnded = true;
-        DisableInputs();
+        gameUI.ActivateTouchBlocker();
 
         int medal = board.Count == 0 ? 3 : currentMedal;
         if (board.Count == 0)

@@ -629,6 +629,7 @@ public class GameOverPopup : MonoBehaviour
 					currLevelID += ChallengeHandler.bonusIDOffset;
 				GameCore.levelID = currLevelID;
 				GameCore.challengeWasCompletedThisRound = false;
+				GameCore.canShowChallengePopupAtStart = true;
 				LevelSelection.instance.LoadLevel();
 			}
 			else

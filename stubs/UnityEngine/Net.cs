@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's WWW download, handed on to System.Net.Http. The frame that first
-// asks whether it is done waits for the answer (at most ten seconds), so runs are repeatable.
+// Stand-in for the Unity engine's WWW download, handed on to System.Net.Http. The request goes to the
+// host that the setting STANDIN_WWW_HOST names (this machine unless set), not to the server the code
+// names. The frame that first asks whether it is done waits for the answer (at most ten seconds).
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -13,7 +14,8 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			request = client.GetStringAsync(url);
+			var address = new UriBuilder(url) { Host = Environment.GetEnvironmentVariable("STANDIN_WWW_HOST") ?? "localhost" };
+			request = client.GetStringAsync(address.Uri);
 		}
 
 		public override bool keepWaiting

@@ -1,5 +1,6 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): the store answers unpaid. Initialisation succeeds
-// with the products the configuration gives (no store prices here: empty metadata strings), and
+// with the products the configuration gives (no store prices here: empty metadata strings; one with
+// an empty store id is not listed, so not available to purchase), and
 // every purchase ends in the listener's OnPurchaseFailed. Answers come through the frame loop,
 // a frame after the call, as a store's answers come later.
 using System;
@@ -86,6 +87,7 @@ namespace UnityEngine.Purchasing
 	public class ConfigurationBuilder
 	{
 		internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
+		internal readonly HashSet<string> unlisted = new HashSet<string>();
 		internal readonly StoreConfiguration configuration = new StoreConfiguration();
 
 		public static ConfigurationBuilder Instance(StandardPurchasingModule module)
@@ -95,14 +97,19 @@ namespace UnityEngine.Purchasing
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
 		{
-			// The store-specific id is the one given for a store, else the product's own id.
-			string storeSpecificId = id;
+			// The store-specific id is the one given for a store, else the product's own id. A product
+			// named for a store with only empty ids is not listed there: it is not available to purchase.
+			string storeSpecificId = null;
+			bool storeNamed = false;
 			foreach (KeyValuePair<string, string> entry in storeIDs)
 			{
+				storeNamed = true;
 				if (!string.IsNullOrEmpty(entry.Value))
 					storeSpecificId = entry.Value;
 			}
-			products.Add(new ProductDefinition(id, storeSpecificId, type));
+			if (storeNamed && storeSpecificId == null)
+				unlisted.Add(id);
+			products.Add(new ProductDefinition(id, storeSpecificId ?? id, type));
 			return this;
 		}
 
@@ -171,11 +178,11 @@ namespace UnityEngine.Purchasing
 		public bool hasReceipt { get { return receipt != null; } }
 		public string transactionID { get { return null; } }
 
-		internal Product(ProductDefinition definition)
+		internal Product(ProductDefinition definition, bool listed)
 		{
 			this.definition = definition;
 			metadata = new ProductMetadata(string.Empty, string.Empty, string.Empty);
-			availableToPurchase = true;
+			availableToPurchase = listed;
 		}
 	}
 
@@ -214,7 +221,7 @@ namespace UnityEngine.Purchasing
 					listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
 					return;
 				}
-				Product[] products = builder.products.ConvertAll(d => new Product(d)).ToArray();
+				Product[] products = builder.products.ConvertAll(d => new Product(d, !builder.unlisted.Contains(d.id))).ToArray();
 				listener.OnInitialized(new StoreController(listener, new ProductCollection(products)), builder.configuration);
 			});
 		}
