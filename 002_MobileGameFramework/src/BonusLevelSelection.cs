@@ -31,7 +31,7 @@ public class BonusLevelSelection : MonoBehaviour
         int page = Mathf.CeilToInt(maxUnlockedModuleID / (float)modulesPerPage) - 1;
         if (GameCore.levelID != -1 && GameCore.levelID > ChallengeHandler.bonusIDOffset)
         {
-            page = Mathf.CeilToInt(GameCore.levelID / (float)modulesPerPage) - 1;
+            page = Mathf.CeilToInt((GameCore.levelID - ChallengeHandler.bonusIDOffset) / (float)modulesPerPage) - 1;
         }
 
         ChangeBackgroundImageInstant(page);

@@ -32,7 +32,7 @@ public class ChallengeSameValueInStreak : Challenge
         if (streakNum > 0) playerHasStreak = true;
         else playerHasStreak = false;
 
-        if (playerHasStreak)
+        if (playerHasStreak && lastMatchedCard != -1)
         {
             cardValueCounter[lastMatchedCard - 2] ++;
 

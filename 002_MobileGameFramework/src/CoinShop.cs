@@ -357,25 +357,25 @@ public class CoinShop : MonoBehaviour {
 		}
 
 		if (glowAnimationsDelay != null) {
-			StartCoroutine (glowAnimationsDelay);
+			StopCoroutine (glowAnimationsDelay);
 		}
 		if (glowAnimationDelay1 != null) {
-			StartCoroutine (glowAnimationDelay1);
+			StopCoroutine (glowAnimationDelay1);
 		}
 		if (glowAnimationDelay2 != null) {
-			StartCoroutine (glowAnimationDelay2);
+			StopCoroutine (glowAnimationDelay2);
 		}
 		if (glowAnimationDelay3 != null) {
-			StartCoroutine (glowAnimationDelay3);
+			StopCoroutine (glowAnimationDelay3);
 		}
 		if (glowAnimationDelay4 != null) {
-			StartCoroutine (glowAnimationDelay4);
+			StopCoroutine (glowAnimationDelay4);
 		}
 		if (glowAnimationDelay5 != null) {
-			StartCoroutine (glowAnimationDelay5);
+			StopCoroutine (glowAnimationDelay5);
 		}
 		if (glowAnimationDelay6 != null) {
-			StartCoroutine (glowAnimationDelay6);
+			StopCoroutine (glowAnimationDelay6);
 		}
 
 		SoundManager.instance.PlaySound (SoundManager.snd_store_loop_end);

@@ -123,7 +123,7 @@ public class PowerUpPanel : MonoBehaviour
 			}
 		}
 
-		price *= ((100 -  CoinAmounts.powerupRefillDiscount)  / 100);
+		price *= ((100 -  CoinAmounts.powerupRefillDiscount)  / 100f);
 
 		price = Mathf.Round(price);
 

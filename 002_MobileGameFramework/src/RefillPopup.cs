@@ -33,7 +33,7 @@ public class RefillPopup : MonoBehaviour
     public ParticleSystem starAnimation;
 
     /// <summary>
-    /// Set only to itself in Show and never invoked here.
+    /// Given to Show and called when the pop-up closes.
     /// </summary>
     private System.Action closeAction;
     /// <summary>
@@ -76,7 +76,7 @@ public class RefillPopup : MonoBehaviour
     /// Resets the pop-up each time it opens: scale-in tween, fader, refill choice, video button,
     /// slot icons, price and first-time arrow.
     /// </summary>
-    public void Show(int levelID, bool showFaderAnimation)
+    public void Show(int levelID, bool showFaderAnimation, System.Action closeAction = null)
     {
         gameObject.SetActive(true);
         // Bonus levels, where GameCore.levelID is at or above bonusIDOffset, display the passed ID
@@ -104,7 +104,7 @@ public class RefillPopup : MonoBehaviour
         }
        
 
-        closeAction = closeAction;
+        this.closeAction = closeAction;
         buttonPressed = false;
 
         // A saved value of 0 means off and any other value means on. Applying the choice here also
@@ -168,6 +168,7 @@ public class RefillPopup : MonoBehaviour
     public void Hide()
     {
         gameObject.SetActive(false);
+        if (closeAction != null) closeAction();
     }
 
     /// <summary>

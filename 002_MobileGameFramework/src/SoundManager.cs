@@ -125,6 +125,7 @@ public class SoundManager : MonoBehaviour {
 
         if(_instance && _instance != this) {
             Destroy(gameObject);
+            return;
         }
 
         // Keeps the manager, its handler and the child sources alive across scene loads.

@@ -11,7 +11,7 @@ public static class TrackAchievements
         {
             if (id >= ChallengeHandler.bonusIDOffset)
                 continue;
-            TrackIDHighestLevel = Mathf.Max(TrackIDHighestLevel, id);
+            TrackIDHighestLevel = Mathf.Max(TrackIDHighestLevel, (id - 1) / LevelSelection.levelsPerTrack);
         }
         AchievementIDs.COMPLETE_TRACK_5.SetAchievementTo(TrackIDHighestLevel);
         AchievementIDs.COMPLETE_TRACK_10.SetAchievementTo(TrackIDHighestLevel);

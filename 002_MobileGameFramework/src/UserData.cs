@@ -328,7 +328,7 @@ public class UserData
 	public static bool IsCoinCardCollected(int levelID)
 	{
 		int max = 18; // only 18 levels in each track
-		int trackID = levelID / max;
+		int trackID = (levelID - 1) / max;
 		trackID++;
 
 		int max2 = (trackID - 1) * max + max;
@@ -347,7 +347,7 @@ public class UserData
 	public static bool IsWildCardCollected(int levelID)
 	{
 		int max = 18; // only 18 levels in each track
-		int trackID = levelID / max + 1;
+		int trackID = (levelID - 1) / max + 1;
 		
 		int max2 = (trackID - 1) * max + max;
 		int min2 = (trackID - 1) * max + 1;
@@ -365,7 +365,7 @@ public class UserData
 	public static bool IsSprintCardCollected(int levelID)
 	{
 		int max = 18; // only 18 levels in each track
-		int trackID = levelID / max + 1;
+		int trackID = (levelID - 1) / max + 1;
 		
 		int max2 = (trackID - 1) * max + max;
 		int min2 = (trackID - 1) * max + 1;

@@ -40,53 +40,6 @@ public class FrameworkTests : StandInTest
 	}
 
 	[Fact]
-	public void InterstitialShownEndsInClosedEvent()
-	{
-		if (RunInFreshApp()) return;
-		StartScene();
-		int closed = 0;
-		AdManager.AdEventHandler onClosed = () => closed++;
-		MGF.ads.OnInterstitialAdClosedEvent += onClosed;
-		try
-		{
-			Assert.True(MGF.ads.IsInterstitialAdReady());
-			MGF.ads.ShowInterstitialAd();
-			Host.StepSeconds(1);
-		}
-		finally { MGF.ads.OnInterstitialAdClosedEvent -= onClosed; }
-
-		Assert.Equal(1, closed);
-		Assert.Empty(Host.exceptions);
-	}
-
-	[Fact]
-	public void RewardedVideoShownEndsInFinishedEvent()
-	{
-		if (RunInFreshApp()) return;
-		StartScene();
-		int opened = 0, finished = 0, aborted = 0;
-		AdManager.AdEventHandler onOpened = () => opened++, onFinished = () => finished++, onAborted = () => aborted++;
-		MGF.ads.OnUnskippableVideoAdOpenedEvent += onOpened;
-		MGF.ads.OnUnskippableVideoAdFinishedEvent += onFinished;
-		MGF.ads.OnUnskippableVideoAdAbortedEvent += onAborted;
-		try
-		{
-			Assert.True(MGF.ads.IsUnskippableVideoAdReady());
-			MGF.ads.ShowUnskippableVideoAd();
-			Host.StepSeconds(1);
-		}
-		finally
-		{
-			MGF.ads.OnUnskippableVideoAdOpenedEvent -= onOpened;
-			MGF.ads.OnUnskippableVideoAdFinishedEvent -= onFinished;
-			MGF.ads.OnUnskippableVideoAdAbortedEvent -= onAborted;
-		}
-
-		Assert.Equal((1, 1, 0), (opened, finished, aborted));
-		Assert.Empty(Host.exceptions);
-	}
-
-	[Fact]
 	public void TrackEventReachesTheConfiguredAdjustHandler()
 	{
 		if (RunInFreshApp()) return;

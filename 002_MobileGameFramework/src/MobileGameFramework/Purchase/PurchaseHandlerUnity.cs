@@ -84,9 +84,9 @@ namespace MobileGameFramework.Purchase {
 				}
 			}
 			PurchaseProduct[] purchaseProducts = new PurchaseProduct[availableProducts];
+			int arrayPos = 0;
 			for(int i = 0; i < storeController.products.all.Length; i ++){
-				int arrayPos = i;
-				Product unityIAPProduct = storeController.products.all[arrayPos];
+				Product unityIAPProduct = storeController.products.all[i];
 				if(unityIAPProduct.availableToPurchase){
 					PurchaseProduct purchaseHandlerProduct = new PurchaseProduct();
 					purchaseHandlerProduct.id = unityIAPProduct.definition.id;
@@ -102,7 +102,7 @@ namespace MobileGameFramework.Purchase {
 					} else if(unityIAPProduct.definition.type == ProductType.Subscription){
 						purchaseHandlerProduct.productType = ProductConfiguration.ProductType.Subscription;
 					}
-					purchaseProducts[arrayPos] = purchaseHandlerProduct;
+					purchaseProducts[arrayPos++] = purchaseHandlerProduct;
 				}
 			}
 			return purchaseProducts;
