@@ -16,8 +16,6 @@ namespace UnityEngine
 		[System.NonSerialized] internal string state = "";
 
 		public void SetTrigger(string name) => parameters[name] = true;
-		public void SetFloat(string name, float value) => parameters[name] = value;
-		public void SetBool(string name, bool value) => parameters[name] = value;
 		public void Play(string stateName) => state = stateName;
 		public void Play(string stateName, int layer, float normalizedTime) => state = stateName;
 		public void Play(int stateNameHash, int layer, float normalizedTime) => state = stateNameHash.ToString();
@@ -26,8 +24,7 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		[System.NonSerialized] bool playing;
-		public bool isPlaying => playing;
+		[System.NonSerialized] internal bool playing;
 		public void Play() => playing = true;
 		public void Stop() => playing = false;
 		public void Clear() { }

@@ -3,19 +3,16 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public float length => 0f;
+		internal float length => 0f;
 	}
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		[System.NonSerialized] bool playing;
 		[System.NonSerialized] float startedAt;
-		[System.NonSerialized] internal AudioClip lastOneShot;
 
 		/// <summary>Playing from Play until Stop, or for the clip's length when it does not loop.</summary>
 		public bool isPlaying => playing && (loop || (clip != null && Time.time < startedAt + clip.length));
@@ -36,8 +33,5 @@ namespace UnityEngine
 		}
 
 		public void Stop() => playing = false;
-		public void Pause() => playing = false;
-		public void PlayOneShot(AudioClip oneShot) => lastOneShot = oneShot;
-		public void PlayOneShot(AudioClip oneShot, float volumeScale) => lastOneShot = oneShot;
 	}
 }

@@ -10,10 +10,10 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		public static float time { get; private set; }
+		internal static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float timeScale { get; set; } = 1f;
-		public static int frameCount { get; private set; }
+		internal static int frameCount { get; private set; }
 		internal static float unscaledTime, realtimeSinceStartup;
 
 		internal static void Advance(float dt)
@@ -55,7 +55,6 @@ namespace UnityEngine
 		}
 		// The addresses opened, newest last (the phone's browser or store app is not here).
 		internal static readonly List<string> openedURLs = new List<string>();
-		internal static bool quitRequested;
 
 		public static void OpenURL(string url)
 		{
@@ -63,11 +62,7 @@ namespace UnityEngine
 			Debug.Log("Application.OpenURL: " + url);
 		}
 
-		public static void Quit()
-		{
-			quitRequested = true;
-			Debug.Log("Application.Quit");
-		}
+		public static void Quit() => Debug.Log("Application.Quit");
 	}
 
 	public static class Screen
@@ -97,7 +92,7 @@ namespace UnityEngine
 		public static void Log(object message) => Write("", message);
 		public static void LogWarning(object message) => Write("Warning: ", message);
 		public static void LogError(object message) => Write("Error: ", message);
-		public static void LogException(Exception exception) => Write("Exception: ", exception);
+		internal static void LogException(Exception exception) => Write("Exception: ", exception);
 	}
 
 	public static class PlayerPrefs
@@ -123,11 +118,7 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number && v.TryGetInt32(out var i) ? i : defaultValue;
 		public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
-		public static bool HasKey(string key) => Values.ContainsKey(key);
-		public static void DeleteKey(string key) => Values.Remove(key);
-		public static void DeleteAll() => Values.Clear();
-
-		public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values, new JsonSerializerOptions { WriteIndented = true }));
+		internal static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values, new JsonSerializerOptions { WriteIndented = true }));
 
 		/// <summary>Forgets what is in memory, so that the next read loads the file again (a new start of the app).</summary>
 		internal static void Reload() => values = null;
@@ -137,7 +128,6 @@ namespace UnityEngine
 	{
 		static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
 		public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
-		public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), options);
 	}
 
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop and object bookkeeping: the lifecycle calls, coroutines,
-// invokes, deferred destroys, scene loading through registered scene builders, Instantiate's deep copy
+// deferred destroys, scene loading through registered scene builders, Instantiate's deep copy
 // and the filling of a script's serialized fields as a scene would.
 using System;
 using System.Collections;
@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal static readonly List<GameObject> gameObjects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<InvokeCall> invokes = new List<InvokeCall>();
 		static readonly List<(Object obj, float at)> destroys = new List<(Object, float)>();
 		internal static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
 		internal static readonly List<string> sceneOrder = new List<string>();
@@ -24,8 +23,6 @@ namespace UnityEngine
 		static int building;
 		internal static readonly List<Exception> exceptions = new List<Exception>();
 		static readonly Assembly engineAssembly = typeof(Engine).Assembly;
-
-		class InvokeCall { public MonoBehaviour target; public string method; public float at; }
 
 		internal static bool IsEngineType(Type t) => t.Assembly == engineAssembly;
 
@@ -149,7 +146,6 @@ namespace UnityEngine
 				}
 			Each("Update");
 			RunCoroutines(false);
-			RunInvokes();
 			Each("LateUpdate");
 			Each("OnGUI");
 			RunCoroutines(true);
@@ -255,23 +251,6 @@ namespace UnityEngine
 				}
 		}
 
-		// ---- invokes ----
-
-		internal static void Invoke(MonoBehaviour target, string method, float time) =>
-			invokes.Add(new InvokeCall { target = target, method = method, at = Time.time + time });
-
-		internal static void CancelInvoke(MonoBehaviour target, string method) =>
-			invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
-
-		static void RunInvokes()
-		{
-			foreach (var i in invokes.Where(i => i.at <= Time.time).ToArray())
-			{
-				invokes.Remove(i);
-				if (!i.target.destroyed) Send(i.target, i.method);
-			}
-		}
-
 		// ---- destroy ----
 
 		internal static void ScheduleDestroy(Object obj, float t) => destroys.Add((obj, Time.time + t));
@@ -297,7 +276,6 @@ namespace UnityEngine
 			if (active && b.awoken && b.enabled) Send(b, "OnDisable");
 			if (b.awoken) Send(b, "OnDestroy");
 			StopCoroutines(b, c => true);
-			CancelInvoke(b, null);
 			behaviours.Remove(b);
 		}
 
@@ -353,7 +331,6 @@ namespace UnityEngine
 			gameObjects.Clear();
 			behaviours.Clear();
 			coroutines.Clear();
-			invokes.Clear();
 			destroys.Clear();
 			exceptions.Clear();
 			pendingScene = null;
@@ -361,7 +338,6 @@ namespace UnityEngine
 			activeScene = "";
 			Debug.lines.Clear();
 			Application.openedURLs.Clear();
-			Application.quitRequested = false;
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Social.Active = new SocialPlatforms.Local();
 			Time.Reset();
@@ -404,7 +380,7 @@ namespace UnityEngine
 
 		static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
 		{
-			var go = new GameObject(src.name) { tag = src.tag, layer = src.layer };
+			var go = new GameObject(src.name) { tag = src.tag };
 			go.activeSelfValue = src.activeSelfValue;
 			go.placeholder = src.placeholder;
 			go.transform.CopyLocal(src.transform);

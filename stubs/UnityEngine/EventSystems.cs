@@ -2,10 +2,7 @@
 // event system calls them.
 namespace UnityEngine.EventSystems
 {
-	public class PointerEventData
-	{
-		public Vector2 position;
-	}
+	public class PointerEventData { }
 
 	public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
 	public interface IPointerEnterHandler { void OnPointerEnter(PointerEventData eventData); }

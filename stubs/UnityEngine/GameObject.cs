@@ -14,7 +14,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool placeholder;
 
 		public string tag { get; set; } = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 
@@ -55,12 +54,6 @@ namespace UnityEngine
 
 		public bool CompareTag(string value) => tag == value;
 
-		/// <summary>Calls the named method on every script of this object (how native plugins call back).</summary>
-		public void SendMessage(string methodName, object value)
-		{
-			foreach (var b in components.OfType<MonoBehaviour>().ToArray()) Engine.Send(b, methodName, value);
-		}
-
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(Type type) => Engine.AddComponent(this, type, true);
 
@@ -68,7 +61,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c));
 		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
-		public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			var found = new List<T>();
@@ -81,16 +73,6 @@ namespace UnityEngine
 			if (!includeInactive && !go.activeInHierarchy) return;
 			found.AddRange(go.components.OfType<T>());
 			foreach (var child in go.transform.AllChildren()) Collect(child.gameObject, includeInactive, found);
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			for (var t = transform; t != null; t = t.parentTransform)
-			{
-				var c = t.gameObject.components.OfType<T>().FirstOrDefault();
-				if (c != null) return c;
-			}
-			return default;
 		}
 
 		/// <summary>An active scene object by name, or by a path of names separated by '/'.</summary>
@@ -109,6 +91,5 @@ namespace UnityEngine
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.SceneObjects().Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
-		public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
 	}
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
 		[NonSerialized] string objectName = "";
 
 		public virtual string name { get => objectName; set => objectName = value ?? ""; }
-		public int GetInstanceID() => instanceID;
 		public override string ToString() => name + " (" + GetType().Name + ")";
 
 		static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;

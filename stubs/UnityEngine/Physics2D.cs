@@ -6,26 +6,24 @@ namespace UnityEngine
 {
 	public class Collider2D : Behaviour
 	{
-		public Vector2 offset;
-
-		internal virtual Vector2 LocalSize => Vector2.zero;
+		internal virtual Vector2 LocalSize => default;
 
 		/// <summary>The box around the collider in world space, its z the object's.</summary>
-		public Bounds bounds
+		internal Bounds bounds
 		{
 			get
 			{
 				var t = transform;
 				var s = t.lossyScale;
 				var size = new Vector2(System.Math.Abs(LocalSize.x * s.x), System.Math.Abs(LocalSize.y * s.y));
-				var c = t.TransformPoint(offset);
+				var c = t.position;
 				float angle = t.eulerAngles.z * Mathf.Deg2Rad;
 				float cos = System.Math.Abs((float)System.Math.Cos(angle)), sin = System.Math.Abs((float)System.Math.Sin(angle));
 				return new Bounds(c, new Vector3(size.x * cos + size.y * sin, size.x * sin + size.y * cos, 0));
 			}
 		}
 
-		public bool OverlapPoint(Vector2 point)
+		internal bool OverlapPoint(Vector2 point)
 		{
 			var b = bounds;
 			return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
@@ -34,7 +32,7 @@ namespace UnityEngine
 
 	public class BoxCollider2D : Collider2D
 	{
-		public Vector2 size = Vector2.one;
+		public Vector2 size = new Vector2(1, 1);
 		internal override Vector2 LocalSize => size;
 	}
 

@@ -24,8 +24,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
-		public int sortingOrder;
 		[System.NonSerialized] Material instance;
 
 		/// <summary>As in the engine, the renderer's own copy of its material.</summary>
@@ -47,7 +45,7 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
-		public static Camera main => Engine.FindObjects(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
+		public static Camera main => Engine.FindObjects(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.CompareTag("MainCamera"));
 
 		public Vector3 WorldToScreenPoint(Vector3 position) => position;
 		public Vector3 ScreenToWorldPoint(Vector3 position) => position;
@@ -56,16 +54,7 @@ namespace UnityEngine
 
 	public class Canvas : Behaviour
 	{
-		public int sortingOrder;
-		public bool overrideSorting;
 		public Camera worldCamera;
-	}
-
-	public class CanvasGroup : Behaviour
-	{
-		public float alpha = 1f;
-		public bool interactable = true;
-		public bool blocksRaycasts = true;
 	}
 
 	public class RectOffset

@@ -6,8 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		[NonSerialized] internal Transform parentTransform;
@@ -16,7 +14,7 @@ namespace UnityEngine
 		[NonSerialized] internal readonly List<Transform> placeholders = new List<Transform>();
 
 		public Vector3 localPosition = Vector3.zero;
-		public Quaternion localRotation = Quaternion.identity;
+		internal Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
 
 		internal IEnumerable<Transform> AllChildren()
@@ -26,7 +24,7 @@ namespace UnityEngine
 		}
 
 		public Transform parent { get => parentTransform; set => SetParent(value, true); }
-		public Transform root { get { var t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
+		internal Transform root { get { var t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
 
@@ -71,35 +69,25 @@ namespace UnityEngine
 		}
 
 		public Vector3 up => rotation * Vector3.up;
-		public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
+		internal Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
-		public Vector3 TransformPoint(Vector3 p)
+		internal Vector3 TransformPoint(Vector3 p)
 		{
 			var local = localPosition + localRotation * Vector3.Scale(localScale, p);
 			return parentTransform == null ? local : parentTransform.TransformPoint(local);
 		}
 
-		public Vector3 InverseTransformPoint(Vector3 p)
+		internal Vector3 InverseTransformPoint(Vector3 p)
 		{
 			if (parentTransform != null) p = parentTransform.InverseTransformPoint(p);
 			var v = Quaternion.Inverse(localRotation) * (p - localPosition);
 			return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
 		}
 
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-		{
-			position += relativeTo == Space.Self ? rotation * translation : translation;
-		}
-		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-
-		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-		{
-			var q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self) localRotation = localRotation * q;
-			else rotation = q * rotation;
-		}
+		/// <summary>Moves the object along its own axes.</summary>
+		public void Translate(float x, float y, float z) => position += rotation * new Vector3(x, y, z);
 
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
@@ -117,12 +105,6 @@ namespace UnityEngine
 				if (t == null) return null;
 			}
 			return t;
-		}
-
-		public bool IsChildOf(Transform p)
-		{
-			for (var t = this; t != null; t = t.parentTransform) if (t == p) return true;
-			return false;
 		}
 
 		public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);

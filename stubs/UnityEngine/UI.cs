@@ -19,7 +19,6 @@ namespace UnityEngine.UI
 	public class Image : MaskableGraphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
 	}
 
 	public class RawImage : MaskableGraphic
@@ -30,7 +29,6 @@ namespace UnityEngine.UI
 	public class Text : MaskableGraphic
 	{
 		public string text = "";
-		public int fontSize = 14;
 	}
 
 	public class Selectable : Behaviour
@@ -74,13 +72,5 @@ namespace UnityEngine.UI
 		public RectOffset padding = new RectOffset();
 	}
 
-	public class HorizontalLayoutGroup : LayoutGroup
-	{
-		public float spacing;
-	}
-
-	public class VerticalLayoutGroup : LayoutGroup
-	{
-		public float spacing;
-	}
+	public class HorizontalLayoutGroup : LayoutGroup { }
 }

@@ -52,7 +52,7 @@ public class iTween : MonoBehaviour
 
 	public static void Stop(GameObject target)
 	{
-		foreach (iTween tween in target.GetComponents<iTween>())
+		foreach (iTween tween in target.gameObject.GetComponents<iTween>())
 		{
 			tween.finished = true;
 			Destroy(tween);
@@ -126,7 +126,7 @@ public class iTween : MonoBehaviour
 	private void Begin()
 	{
 		begun = true;
-		foreach (iTween other in GetComponents<iTween>())
+		foreach (iTween other in gameObject.GetComponents<iTween>())
 		{
 			if (other != this && other.kind == kind && other.begun && !other.finished)
 			{

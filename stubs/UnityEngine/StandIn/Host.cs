@@ -10,14 +10,13 @@ namespace UnityEngine.StandIn
 	public static class Host
 	{
 		/// <summary>Seconds of game time a frame takes.</summary>
-		public static float frameTime = 1f / 30f;
+		const float frameTime = 1f / 30f;
 
 		public static IReadOnlyList<Exception> exceptions => Engine.exceptions;
 		public static IReadOnlyList<string> log => Debug.lines;
 		/// <summary>Whether the engine log is also written to standard output.</summary>
 		public static bool echoLog { get => Debug.echo; set => Debug.echo = value; }
 		public static IReadOnlyList<string> openedURLs => Application.openedURLs;
-		public static bool quitRequested => Application.quitRequested;
 		public static string playerPrefsFile => PlayerPrefs.FilePath;
 
 		/// <summary>Registers the builder that creates a scene's objects, run when the scene is loaded.</summary>
