@@ -63,6 +63,7 @@ public class HapticFeedbackController : MonoBehaviour
 
     public void TriggerFeedback(HapticTypes type)
     {
+        MMVibrationManager.Haptic(type);
     }
 
     /// <summary>

@@ -106,6 +106,8 @@ public class GameCoreTests : StandInTest
 		Assert.Equal(1, ChallengeHandler.instance.currentChallenge.currentQuantity);
 		Assert.Equal(1, PlayerPrefs.GetInt(PlayerPrefsKeys.TutorialWrongCardDone));
 		Assert.True(ui.tutorialInfoBannerLarge.activeSelf);
+		// The phone vibrates a warning.
+		Assert.Equal(MoreMountains.NiceVibrations.HapticTypes.Warning, MoreMountains.NiceVibrations.MMVibrationManager.played.Last());
 		Assert.Empty(Host.exceptions);
 	}
 
