@@ -33,13 +33,13 @@ public class NotificationTests : StandInTest
 		var options = LevelSelection.instance.optionsPopup;
 		Assert.True(Host.Click(options.notificationsButton.GetComponent<Button>()));
 		Assert.True(Host.Click(options.contentHolder.transform.Find("CloseButton").GetComponent<Button>()));
-		Assert.Empty(reengagement.Where(Notifications.Scheduled.ContainsKey));
+		Assert.DoesNotContain(reengagement, Notifications.Scheduled.ContainsKey);
 
 		Host.PressKey(KeyCode.Escape);
 		Assert.True(Host.StepUntil(() => Player.SceneName == Scenes.StartScreenName, 5f));
 		ToTheMap();
 
-		Assert.Empty(reengagement.Where(Notifications.Scheduled.ContainsKey));
+		Assert.DoesNotContain(reengagement, Notifications.Scheduled.ContainsKey);
 		Assert.Equal(0, PlayerPrefs.GetInt(PlayerPrefsKeys.OptionsNotificationsOn));
 		Assert.Empty(Host.exceptions);
 	}

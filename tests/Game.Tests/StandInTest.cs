@@ -14,7 +14,7 @@ using Xunit;
 /// assemblies, so every static (singletons, flags, SDK events) starts as in a new process.</summary>
 public abstract class StandInTest : IDisposable
 {
-	static bool insideFreshApp;
+	static bool insideFreshApp = false;
 	protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
 	protected StandInTest()

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -6,6 +5,25 @@ using Xunit;
 /// <summary>The start as `dotnet run --project example -- 1` runs it, through the example's scenes and player.</summary>
 public class StartTests : StandInTest
 {
+	[Fact]
+	public void StartButtonAppearsOnceThePlayFabHandlerLoadedTheProgress()
+	{
+		if (RunInFreshApp()) return;
+		Scenes.Register();
+		Host.LoadScene(Scenes.StartScreenName);
+		var startScreen = Object.FindObjectOfType<StartScreen>();
+		Assert.False(UserData.dataLoaded);
+		// The start screen hides its start button and waits for the player's data.
+		Host.Step();
+
+		Assert.True(Host.StepUntil(() => startScreen.startButton.activeSelf, 10f));
+
+		Assert.True(UserData.dataLoaded);
+		Assert.Equal(6000, UserData.coins);
+		Assert.False(startScreen.playerDataLoader.activeSelf);
+		Assert.Empty(Host.exceptions);
+	}
+
 	[Fact]
 	public void FirstLevelIsPlayedFromTheStartScreenToTheResultAndBackToTheMap()
 	{
