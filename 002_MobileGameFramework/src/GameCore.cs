@@ -220,20 +220,13 @@ public class GameCore : MonoBehaviour
         }
 
         int index = 0;
-        foreach (Card card in board)
+        foreach (List<Card> cards in new List<Card>[] { board, stock, wastePile })
         {
-            card.Init(deck[index % deck.Count] % 100, deck[index % deck.Count] / 100, true, highestCardY);
-            index++;
-        }
-        foreach (Card card in stock)
-        {
-            card.Init(deck[index % deck.Count] % 100, deck[index % deck.Count] / 100, false);
-            index++;
-        }
-        foreach (Card card in wastePile)
-        {
-            card.Init(deck[index % deck.Count] % 100, deck[index % deck.Count] / 100, false);
-            index++;
+            foreach (Card card in cards)
+            {
+                int dealtCard = deck[index++ % deck.Count];
+                card.Init(dealtCard % 100, dealtCard / 100, cards == board, cards == board ? highestCardY : 0);
+            }
         }
 
         boardCardsInAnimation = board.Count;

@@ -24,9 +24,10 @@ public class LoginRewardPopup : MonoBehaviour
     public void Show(Action updateCoins)
     {
         this.updateCoins = updateCoins;
-        if (GameObject.Find("GameUICanvas_Camera") != null)
+        GameObject gameUICanvas = GameObject.Find("GameUICanvas_Camera");
+        if (gameUICanvas != null)
         {
-            gameUI = GameObject.Find("GameUICanvas_Camera").GetComponent<GameUI>();
+            gameUI = gameUICanvas.GetComponent<GameUI>();
         }
         gameObject.SetActive(true);
 

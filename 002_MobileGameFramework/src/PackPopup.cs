@@ -73,7 +73,7 @@ public class PackPopup : MonoBehaviour
         }
     }
 
-    string FormatTime(int seconds)
+    public static string FormatTime(int seconds)
     {
         string hoursLeft = Mathf.Floor((seconds / 3600)).ToString("00");
         string minutesLeft = Mathf.Floor((seconds / 60) % 60).ToString("00");

@@ -90,15 +90,7 @@ public class SubscriptionRewardPopup : MonoBehaviour
 
         dailyClaimButton.interactable = isActive && dailySeconds == 0;
         weeklyClaimButton.interactable = isActive && weeklySeconds == 0;
-        dailyTimerText.text = FormatTime(dailySeconds);
-        weeklyTimerText.text = FormatTime(weeklySeconds);
-    }
-
-    string FormatTime(int seconds)
-    {
-        string hoursLeft = Mathf.Floor((seconds / 3600)).ToString("00");
-        string minutesLeft = Mathf.Floor((seconds / 60) % 60).ToString("00");
-        string secondsLeft = Mathf.Floor((seconds) % 60).ToString("00");
-        return hoursLeft + ":" + minutesLeft + ":" + secondsLeft;
+        dailyTimerText.text = PackPopup.FormatTime(dailySeconds);
+        weeklyTimerText.text = PackPopup.FormatTime(weeklySeconds);
     }
 }

@@ -4,6 +4,7 @@
 using System.Collections;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.StandIn;
 
 public static class AppLovin
 {
@@ -53,7 +54,7 @@ public static class AppLovin
 
 	private static void Send(params string[] events)
 	{
-		AppLovinEvents.Run(SendOneAFrame(events));
+		SdkLoop.Run(SendOneAFrame(events));
 	}
 
 	private static IEnumerator SendOneAFrame(string[] events)
@@ -72,22 +73,5 @@ public static class AppLovin
 					method.Invoke(script, new object[] { ev });
 			}
 		}
-	}
-}
-
-/// <summary>Runs the plugin's messages in the frame loop.</summary>
-internal class AppLovinEvents : MonoBehaviour
-{
-	private static AppLovinEvents instance;
-
-	internal static void Run(IEnumerator steps)
-	{
-		if (instance == null)
-		{
-			GameObject host = new GameObject("AppLovinEvents");
-			DontDestroyOnLoad(host);
-			instance = host.AddComponent<AppLovinEvents>();
-		}
-		instance.StartCoroutine(steps);
 	}
 }

@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using UnityEngine.StandIn;
 
 public static class IronSourceAdUnits
 {
@@ -61,18 +62,18 @@ public class IronSource
 	{
 		Debug.Log("IronSource: init " + appKey + " for " + string.Join(", ", adUnits));
 		if (Array.IndexOf(adUnits, IronSourceAdUnits.REWARDED_VIDEO) >= 0)
-			IronSourceEvents.Run(IronSourceEvents.LoadRewardedVideo(this));
+			SdkLoop.Run(IronSourceEvents.LoadRewardedVideo(this));
 	}
 
 	public bool isRewardedVideoAvailable() { return rewardedVideoAvailable; }
 
-	public void showRewardedVideo() { IronSourceEvents.Run(IronSourceEvents.ShowRewardedVideo(this)); }
+	public void showRewardedVideo() { SdkLoop.Run(IronSourceEvents.ShowRewardedVideo(this)); }
 
 	public void loadInterstitial() { interstitialReady = true; }
 
 	public bool isInterstitialReady() { return interstitialReady; }
 
-	public void showInterstitial() { IronSourceEvents.Run(IronSourceEvents.ShowInterstitial(this)); }
+	public void showInterstitial() { SdkLoop.Run(IronSourceEvents.ShowInterstitial(this)); }
 }
 
 /// <summary>The SDK's event hub; its object runs the SDK's answers in the frame loop.</summary>
@@ -88,19 +89,6 @@ public class IronSourceEvents : MonoBehaviour
 	public static event Action<IronSourceError> onInterstitialAdLoadFailedEvent;
 	public static event Action<IronSourceError> onInterstitialAdShowFailedEvent;
 	public static event Action onInterstitialAdClosedEvent;
-
-	private static IronSourceEvents instance;
-
-	internal static void Run(IEnumerator steps)
-	{
-		if (instance == null)
-		{
-			GameObject host = new GameObject("IronSourceEvents");
-			DontDestroyOnLoad(host);
-			instance = host.AddComponent<IronSourceEvents>();
-		}
-		instance.StartCoroutine(steps);
-	}
 
 	internal static IEnumerator LoadRewardedVideo(IronSource agent)
 	{

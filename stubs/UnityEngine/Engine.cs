@@ -33,15 +33,15 @@ namespace UnityEngine
 
 		// ---- lifecycle ----
 
-		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
 		internal static MethodInfo FindMethod(Type type, string name, int parameters = 0)
 		{
-			if (methods.TryGetValue((type, name), out var found)) return found;
+			if (methods.TryGetValue((type, name, parameters), out var found)) return found;
 			for (var t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
 				found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
 					.FirstOrDefault(m => m.Name == name && m.GetParameters().Length == parameters);
-			return methods[(type, name)] = found;
+			return methods[(type, name, parameters)] = found;
 		}
 
 		internal static void Send(MonoBehaviour b, string name, params object[] args)

@@ -7,6 +7,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Purchasing.Extension;
+using UnityEngine.StandIn;
 
 namespace UnityEngine.Purchasing
 {
@@ -253,19 +254,11 @@ namespace UnityEngine.Purchasing
 	}
 
 	/// <summary>Runs the store's answers on the next frame.</summary>
-	internal class PurchasingLoop : MonoBehaviour
+	internal static class PurchasingLoop
 	{
-		private static PurchasingLoop instance;
-
 		internal static void Later(Action answer)
 		{
-			if (instance == null)
-			{
-				GameObject host = new GameObject("UnityPurchasing");
-				DontDestroyOnLoad(host);
-				instance = host.AddComponent<PurchasingLoop>();
-			}
-			instance.StartCoroutine(NextFrame(answer));
+			SdkLoop.Run(NextFrame(answer));
 		}
 
 		private static IEnumerator NextFrame(Action answer)

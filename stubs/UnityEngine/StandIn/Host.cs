@@ -2,6 +2,7 @@
 // frames, loads scenes through registered scene builders and feeds touches and keys. Not called by
 // the game's scripts; the example and the tests drive the game through it.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 
@@ -79,6 +80,23 @@ namespace UnityEngine.StandIn
 		{
 			Engine.Reset();
 			PlayerPrefs.Reload();
+		}
+	}
+
+	/// <summary>Where the SDK stand-ins run their answers through the frame loop: one object that lives across scenes.</summary>
+	internal class SdkLoop : MonoBehaviour
+	{
+		private static SdkLoop instance;
+
+		internal static void Run(IEnumerator steps)
+		{
+			if (instance == null)
+			{
+				GameObject host = new GameObject("SdkLoop");
+				DontDestroyOnLoad(host);
+				instance = host.AddComponent<SdkLoop>();
+			}
+			instance.StartCoroutine(steps);
 		}
 	}
 }
