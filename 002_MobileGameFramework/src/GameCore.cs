@@ -763,15 +763,15 @@ public class GameCore : MonoBehaviour
 
     public void RemoveCoins(int amount)
     {
-        UserData.RemoveCoins(amount);
         gameUI.RemoveCoins(amount);
+        UserData.RemoveCoins(amount);
     }
 
     public void AddCoins(int amount, float extraDelay)
     {
+        gameUI.AddCoins(amount, extraDelay);
         UserData.AddCoins(amount);
         UserData.SavePlayerProgress();
-        gameUI.AddCoins(amount, extraDelay);
     }
 
     // End

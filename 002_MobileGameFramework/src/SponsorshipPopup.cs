@@ -94,6 +94,7 @@ public class SponsorshipPopup : MonoBehaviour
         // Exactly one of the claim and come-back-later buttons is shown: claim only when no
         // seconds remain on the timer.
         claimButton.SetActive(SponsorshipHandler.GetRemainingSeconds() == 0);
+        claimButton.GetComponent<Button>().interactable = SponsorshipHandler.GetRemainingSeconds() == 0;
         claimButtonInactive.SetActive(false);
         comebackLaterButton.SetActive(SponsorshipHandler.GetRemainingSeconds() != 0 ? true: false);
         HideAnimationPlaying = false;

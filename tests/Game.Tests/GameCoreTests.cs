@@ -133,6 +133,8 @@ public class GameCoreTests : StandInTest
 		coins = UserData.coins;
 		Tap(core.stock.Last());
 		Assert.Equal(coins, UserData.coins);
+		Host.StepSeconds(3f);
+		Assert.Equal(UserData.coins.ToString("n0"), ui.coinCounter.coinsText.text);
 		Assert.Empty(Host.exceptions);
 	}
 
@@ -219,6 +221,8 @@ public class GameCoreTests : StandInTest
 		Assert.Equal(coins - CoinAmounts.rewind2, UserData.coins);
 		Assert.False(Host.Click(ui.rewindButton));
 		Assert.Equal(coins - CoinAmounts.rewind2, UserData.coins);
+		Host.StepSeconds(2f);
+		Assert.Equal(UserData.coins.ToString("n0"), ui.coinCounter.coinsText.text);
 		Assert.Empty(Host.exceptions);
 	}
 

@@ -99,6 +99,7 @@ public class MapTests : StandInTest
 		Assert.Equal("1", Player.Dot(offset + 1).levelText.text);
 		var locked = Player.Dot(offset + 2);
 		Assert.Equal("20", locked.levelText.text);
+		Assert.Equal("560", Player.Dot(offset + 16).levelText.text);
 		Assert.True(Host.Click(ButtonOf(locked.gameObject)));
 		Assert.True(LevelSelection.instance.tutorialBonusPopup.activeSelf);
 		Assert.False(LevelSelection.instance.gameOverPopup.gameObject.activeSelf);

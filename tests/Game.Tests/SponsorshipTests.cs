@@ -84,9 +84,11 @@ public class SponsorshipTests : StandInTest
 		Assert.True(Press(UI.gameObject));
 		Assert.True(Popup.comebackLaterButton.activeSelf);
 		Assert.False(Popup.claimButton.activeSelf);
+		Assert.True(Press(Popup.comebackLaterButton));
 
+		// The popup, opened again once the timer ran out, offers the claim.
 		PlayerPrefs.SetString(PlayerPrefsKeys.LastTimeGotSponsorship, DateTime.Now.AddHours(-2).ToString());
-		Host.Step();
+		Assert.True(Press(UI.gameObject));
 
 		Assert.False(Popup.comebackLaterButton.activeSelf);
 		Assert.True(Press(Popup.claimButton));
