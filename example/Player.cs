@@ -1,7 +1,7 @@
 // Plays as a user would, on the scenes that Scenes builds: the start button, the level's dot on the
-// map, play on the level popup, then taps on matching top cards and the stock until the race ends,
-// and from the result popup back to the map. Each step waits, frame by frame, for what the user
-// would wait for on the screen.
+// map (travelling to its map part), play on the level popup, then taps on matching top cards and the
+// stock until the race ends, and from the result popup back to the map. Each step waits, frame by
+// frame, for what the user would wait for on the screen.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -34,16 +34,15 @@ public static class Player
 		Host.LoadScene(Scenes.StartScreenName);
 		PressStart();
 		result.coinsBefore = UserData.coins;
-		result.refused = OpenLevel(level);
+		result.refused = OpenLevel(level) ?? PressPlay();
 		if (result.refused != null) return result;
-		PressPlay();
 		result.won = PlayRace();
 		BackToMap();
 		result.backOnMap = OnMap;
 		result.coinsAfter = UserData.coins;
 		result.trophies = ChallengeHandler.instance.GetTrophyQuantity();
 		result.stars = UserData.starsInModules.TryGetValue(level, out int stars) ? stars : 0;
-		result.nextUnlocked = UserData.currActiveModule > level;
+		result.nextUnlocked = level > ChallengeHandler.bonusIDOffset ? ChallengeHandler.instance.GetMaxUnlockedModuleID() > level - ChallengeHandler.bonusIDOffset : UserData.currActiveModule > level;
 		return result;
 	}
 
@@ -61,29 +60,52 @@ public static class Player
 
 	public static LevelDot Dot(int level) => Object.FindObjectsOfType<LevelDot>().FirstOrDefault(d => d.ID == level);
 
-	/// <summary>Presses the level's dot and waits for its popup; a message when the map has no such dot or it is locked.</summary>
+	/// <summary>Goes to the level's map part, presses the level's dot and waits for its popup; a message when the game has no such level or it is locked.</summary>
 	public static string OpenLevel(int level)
 	{
-		var dot = Dot(level);
-		if (dot == null) return "The map has no dot for level " + level + " (it has levels 1 to " + Scenes.LevelCount + ").";
+		int bonus = level - ChallengeHandler.bonusIDOffset;
+		if (level < 1 || level > Scenes.LevelCount && (bonus < 1 || bonus > Scenes.BonusLevelCount))
+			return "The game has no level " + level + " (it has levels 1 to " + Scenes.LevelCount + ", and bonus levels " + (ChallengeHandler.bonusIDOffset + 1) + " to " + (ChallengeHandler.bonusIDOffset + Scenes.BonusLevelCount) + ").";
 		ClosePopups();
+		while (Dot(level) == null) TravelTowards(level);
 		say?.Invoke("presses the dot of level " + level);
-		if (!Host.Click(dot.GetComponent<Button>())) return "Level " + level + " is locked: finish level " + UserData.currActiveModule + " first.";
+		if (!Host.Click(Dot(level).GetComponent<Button>())) return "Level " + level + " is locked: finish level " + UserData.currActiveModule + " first.";
 		var popup = LevelSelection.instance.gameOverPopup;
-		Wait(() => popup.gameObject.activeSelf && popup.playButton.isActiveAndEnabled, "the level popup");
+		Wait(() => popup.gameObject.activeSelf && (popup.playButton.isActiveAndEnabled || popup.playButton2.isActiveAndEnabled) || LevelSelection.instance.tutorialBonusPopup.activeSelf, "the level popup");
+		// A locked bonus level answers with the bonus map's tutorial: trophies unlock it.
+		if (LevelSelection.instance.tutorialBonusPopup.activeSelf)
+			return "Bonus level " + bonus + " is locked: it asks " + ChallengeHandler.instance.GetRequiredTrophysForID(bonus) + " trophies, and there are " + ChallengeHandler.instance.GetTrophyQuantity() + ".";
 		return null;
 	}
 
-	/// <summary>Presses play on the level popup and waits until the race has started (the touch blocker is gone).</summary>
-	public static void PressPlay()
+	/// <summary>One step to the level's map: the bottom bar between the main and the bonus map, the buttons at a map part's ends between its parts.</summary>
+	static void TravelTowards(int level)
+	{
+		var selection = LevelSelection.instance;
+		int part = System.Array.IndexOf(LevelSelection.mapSceneNames, SceneName);
+		int target = level > ChallengeHandler.bonusIDOffset ? 3 : (level - 1) / Scenes.LevelsPerMapPart;
+		say?.Invoke("travels to " + LevelSelection.mapSceneNames[target]);
+		if (target == 3) Host.Click(selection.bottomBarMenu.buttonBonus.GetComponent<Button>());
+		else if (part == 3) Host.Click(selection.bottomBarMenu.buttonMain.GetComponent<Button>());
+		else if (target > part) Host.Click(selection.nextMapPartButton.GetComponent<Button>());
+		else if (target < part) Host.Click(selection.mapPartContent.transform.Find("BackMapPartButton").GetComponent<Button>());
+		Wait(() => SceneName != LevelSelection.mapSceneNames[part] && OnMap, "the map");
+		Host.StepSeconds(2f);
+	}
+
+	/// <summary>Presses play on the level popup and waits until the race has started (the touch blocker is gone); a message when the coins don't pay for it.</summary>
+	public static string PressPlay()
 	{
 		var popup = LevelSelection.instance.gameOverPopup;
 		say?.Invoke("presses play");
+		int coins = UserData.coins;
 		Host.Click(popup.playButton.isActiveAndEnabled ? popup.playButton : popup.playButton2);
-		Wait(() => SceneName == GameCore.GetGameSceneName(), "the race");
+		Wait(() => SceneName == GameCore.GetGameSceneName() || GlobalStoreHandler.instance.mainShop.gameObject.activeSelf, "the race");
+		if (SceneName != GameCore.GetGameSceneName()) return "Level " + popup.roundNumberText.text + " costs " + CoinAmounts.costsPerLevel + " coins to play, and there are " + coins + ": the game opened the coin shop.";
 		var ui = Object.FindObjectOfType<GameUI>();
 		Host.Step();
 		Wait(() => !ui.touchBlocker.activeSelf || ui.challengePopup.gameObject.activeSelf || ui.refillPopup.gameObject.activeSelf, "the deal");
+		return null;
 	}
 
 	/// <summary>Taps a matching top card where there is one, else the stock, else ends the race; true when it was won.</summary>
@@ -132,15 +154,16 @@ public static class Player
 	}
 
 	/// <summary>Does what a tutorial's arrow or an open panel asks for: the power-ups (picks the horseshoe
-	/// the arrow points at, or one in stock), rewind, the daily reward; true when it pressed something.</summary>
+	/// the arrow points at, or one in stock, buying it when the coins pay for it), rewind, the daily reward; true when it pressed something.</summary>
 	public static bool FollowTutorial(GameUI ui)
 	{
 		var panel = ui.powerUpPanel;
 		if (panel.gameObject.activeSelf)
 		{
-			var buying = panel.powerupIcons.FirstOrDefault(i => i.buyMenu.activeSelf);
+			bool affordable(PowerUpIconBig i) => i.isActive || UserData.coins >= i.GetPrice();
+			var buying = panel.powerupIcons.FirstOrDefault(i => i.buyMenu.activeSelf && affordable(i));
 			if (buying != null) return Say("buys horseshoe " + buying.PowerupID) && Host.Click(buying.buyMenu.GetComponent<Button>());
-			var icon = panel.powerupIcons.FirstOrDefault(i => i.tutorialArrow.activeSelf) ?? panel.powerupIcons.FirstOrDefault(i => i.isActive);
+			var icon = panel.powerupIcons.FirstOrDefault(i => i.tutorialArrow.activeSelf && affordable(i)) ?? panel.powerupIcons.FirstOrDefault(i => i.isActive);
 			if (icon != null && Host.Click(icon.GetComponent<Button>())) return Say("picks horseshoe " + icon.PowerupID);
 			say?.Invoke("closes the power-ups");
 			panel.BackgroundTouched();
@@ -153,7 +176,7 @@ public static class Player
 		return false;
 	}
 
-	static bool Shown(Component c) => c.transform.localScale.x >= 1f;
+	static bool Shown(Component c) => c.gameObject.activeInHierarchy && c.transform.localScale.x >= 1f;
 
 	static bool Say(string what)
 	{
@@ -164,7 +187,7 @@ public static class Player
 	/// <summary>A finger on the card: the touch lands at the card's place on the screen.</summary>
 	public static void Tap(Card card) => Host.Tap(Camera.main.WorldToScreenPoint(card.transform.position));
 
-	/// <summary>From the result popup (next, or the map button) or the lost popup back to the map.</summary>
+	/// <summary>From the result popup (next, or the map button; a track's purse due is claimed first) or the lost popup back to the map.</summary>
 	public static void BackToMap()
 	{
 		var ui = Object.FindObjectOfType<GameUI>();
@@ -173,7 +196,14 @@ public static class Player
 			var popup = ui.gameOverPopup;
 			say?.Invoke("presses next on the result popup");
 			// The buttons grow in once the stars and their coins are shown: a user presses one that can be seen.
-			Wait(() => Shown(popup.nextButton) && Host.Click(popup.nextButton) || Shown(popup.nextButton2) && Host.Click(popup.nextButton2) || Shown(popup.replayPurseButton) && Host.Click(popup.replayPurseButton), "the result popup's buttons", 10f);
+			if (Wait(() => Shown(popup.nextButton) || Shown(popup.nextButton2) || Shown(popup.purseButton), "the result popup's buttons", 10f) && Shown(popup.purseButton))
+			{
+				say?.Invoke("claims the track's purse");
+				Host.Click(popup.purseButton);
+				Host.StepSeconds(4f);
+				Host.Click(popup.purseOverlay.transform.Find("GotItButton").GetComponent<Button>());
+			}
+			Wait(() => Shown(popup.nextButton) && Host.Click(popup.nextButton) || Shown(popup.nextButton2) && Host.Click(popup.nextButton2), "the result popup's next button", 10f);
 		}
 		else
 		{

@@ -1,6 +1,6 @@
 // The scenes that the code loads, built as the scene files would hold them (art is blank): the start
-// screen with the objects that live across scenes, the map parts and the game scene, and the level
-// prefabs of the first map part as a level prefab holds them.
+// screen with the objects that live across scenes, the map parts and the game scene, and the prefabs
+// of every level as a level prefab holds them.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -18,11 +18,10 @@ using static SceneKit;
 
 public static class Scenes
 {
-	/// <summary>The levels that have a prefab and a dot on the map: the first map part (ten tracks of 18), and the first bonus track.</summary>
-	public const int LevelCount = 180;
-	public const int BonusLevelCount = 18;
-	/// <summary>The first track of the second map part (levels 181 to 198): its dots, so that the map parts can be travelled between.</summary>
-	public const int SecondPartLevelCount = 18;
+	/// <summary>The game's levels, each with a prefab and a dot on its map part (ten tracks of 18 a part), and its bonus levels (two tracks).</summary>
+	public static int LevelCount => LevelSelection.levelAmount;
+	public static int BonusLevelCount => LevelSelection.bonusTracksTotal * LevelSelection.levelsPerTrack;
+	public static int LevelsPerMapPart => LevelSelection.levelsPerTrack * LevelSelection.tracksPerMapPart;
 	public const string StartScreenName = "StartScreen";
 
 	static GameObject[] levels, bonusLevels;
@@ -30,7 +29,7 @@ public static class Scenes
 	/// <summary>Registers a builder for every scene that the code loads.</summary>
 	public static void Register()
 	{
-		levels = Enumerable.Range(1, LevelCount + SecondPartLevelCount).Select(id => LevelPrefab("Level" + id, id)).ToArray();
+		levels = Enumerable.Range(1, LevelCount).Select(id => LevelPrefab("Level" + id, id)).ToArray();
 		bonusLevels = Enumerable.Range(1, BonusLevelCount).Select(id => LevelPrefab("BonusLevel" + id, id)).ToArray();
 		Prefab<UICoin>("CoinPrefab").gameObject.AddComponent<Animator>();
 		Prefab<AddCoinsLabel>("AddCoinsLabelPrefab");
@@ -191,7 +190,7 @@ public static class Scenes
 		selection.fader = SceneFader(canvas);
 		selection.mapPart = Obj(bonus ? "MapBonusPart" : "MapPart", canvas);
 		selection.mapPartContent = Obj("MapPartContent", selection.mapPart.transform);
-		((RectTransform)selection.mapPartContent.transform).sizeDelta = new Vector2(200 * (LevelCount + 2), 1920);
+		((RectTransform)selection.mapPartContent.transform).sizeDelta = new Vector2(200 * (LevelsPerMapPart + 2), 1920);
 		selection.center = Obj("Center", canvas);
 		selection.dailyRewardButton = Obj("DailyRewardButton", canvas);
 		Obj("NewRewardNotification", selection.dailyRewardButton.transform);
@@ -225,8 +224,8 @@ public static class Scenes
 
 		// The dots of this map part, each under a track holder (a dot moves itself up to the map's content).
 		int part = Array.IndexOf(LevelSelection.mapSceneNames, sceneName);
-		int first = bonus ? 1 : part * LevelCount + 1;
-		int count = bonus ? BonusLevelCount : part == 0 ? LevelCount : part == 1 ? SecondPartLevelCount : 0;
+		int first = bonus ? 1 : part * LevelsPerMapPart + 1;
+		int count = bonus ? BonusLevelCount : Math.Min(LevelsPerMapPart, LevelCount - first + 1);
 		var track = Obj("Track", selection.mapPartContent.transform);
 		for (int id = first; id < first + count; id++)
 		{
@@ -244,12 +243,14 @@ public static class Scenes
 			dot.bubbleIconHolder.AddComponent<Image>();
 			if (id == 4) selection.levelDotItemTutorial = dot;
 		}
-		if (part == 0) selection.nextMapPartButton.OnClick(() => selection.NextMapButtonPressed(LevelSelection.mapSceneNames[1]));
+		// At the ends of a map part, the buttons to the next and the part before.
+		if (!bonus && first + count <= LevelCount) selection.nextMapPartButton.OnClick(() => selection.NextMapButtonPressed(LevelSelection.mapSceneNames[part + 1]));
+		if (!bonus && part > 0) Obj("BackMapPartButton", selection.mapPartContent.transform).OnClick(() => selection.BackMapButtonPressed(LevelSelection.mapSceneNames[part - 1]));
 		if (bonus)
 		{
 			// The bonus map's page backgrounds, six levels a page.
 			var pages = Obj("PageBackgrounds", canvas).transform;
-			Add<BonusLevelSelection>("BonusLevelSelection", canvas).backgroundImages = Enumerable.Range(1, 3).Select(i => Obj("PageBackground" + i, pages).AddComponent<Image>()).ToList();
+			Add<BonusLevelSelection>("BonusLevelSelection", canvas).backgroundImages = Enumerable.Range(1, BonusLevelCount / 6).Select(i => Obj("PageBackground" + i, pages).AddComponent<Image>()).ToList();
 		}
 		Finish();
 		MapMenus(selection, canvas);
@@ -317,7 +318,7 @@ public static class Scenes
 	{
 		MainCamera();
 		Obj("Editor").AddComponent<LevelEditor>();
-		var holder = UnityEngine.Object.Instantiate(levels[level - 1]);
+		var holder = UnityEngine.Object.Instantiate(WithCards(levels, level));
 		holder.name = levels[level - 1].name;
 		foreach (var card in holder.GetComponentsInChildren<LevelEditorCard>()) card.gameObject.AddComponent<LevelEditorCardButtons>();
 	}
@@ -350,6 +351,8 @@ public static class Scenes
 		faces.AddComponent<CardFaces>();
 		faces.AddComponent<CardBacks>();
 		LevelPrefabs();
+		int id = GameCore.levelID, bonus = id - ChallengeHandler.bonusIDOffset;
+		if (bonus > 0) WithCards(bonusLevels, bonus); else if (id > 0 && id <= levels.Length) WithCards(levels, id);
 		Obj("TouchInput").AddComponent<TouchInput>();
 		foreach (var map in new[] { "Map1", "Map2", "Map3", "MapBonus" })
 			foreach (var kind in new[] { "ODR", "Local" })
@@ -429,8 +432,7 @@ public static class Scenes
 		return prefab;
 	}
 
-	/// <summary>A level as its prefab holds it: a holder with the level's configuration and 28 cards
-	/// placed as tri-peaks, each row one step down in front of the row it covers (z 0.01 nearer).</summary>
+	/// <summary>A level as its prefab holds it: a holder with the level's configuration, and its cards (WithCards).</summary>
 	static GameObject LevelPrefab(string name, int id)
 	{
 		var holder = Host.CreatePrefab(name);
@@ -438,6 +440,22 @@ public static class Scenes
 		config.bronceCardsLeft = 8;
 		config.silverCardsLeft = 4;
 		config.goldCardsLeft = 0;
+		var special = Special(id);
+		config.containsGoldCard = special == CardType.Type.Coins;
+		config.containsWildCard = special == CardType.Type.FreeWildCard;
+		config.containsSprintCard = special == CardType.Type.Sprint;
+		return holder;
+	}
+
+	/// <summary>Some levels hold a special card in the bottom row, as designed levels do.</summary>
+	static CardType.Type Special(int id) => id switch { 2 or 18 => CardType.Type.Coins, 3 => CardType.Type.Bomb, 5 => CardType.Type.ExtraCards, 6 => CardType.Type.FreeWildCard, 9 => CardType.Type.Sprint, _ => CardType.Type.Standard };
+
+	/// <summary>The prefab of level id with its 28 cards placed as tri-peaks, each row one step down in front of the row it
+	/// covers (z 0.01 nearer), face down but the bottom row. They are placed when a scene first needs them, so that the start stays fast.</summary>
+	static GameObject WithCards(GameObject[] prefabs, int id)
+	{
+		var holder = prefabs[id - 1];
+		if (holder.transform.childCount > 0) return holder;
 		// Row by row from the peaks down: x of each card.
 		float[][] rows =
 		{
@@ -446,18 +464,15 @@ public static class Scenes
 			Enumerable.Range(0, 9).Select(i => i - 4f).ToArray(),
 			Enumerable.Range(0, 10).Select(i => i - 4.5f).ToArray(),
 		};
-		// Some levels hold a special card in the bottom row, as designed levels do.
-		var special = id switch { 2 or 18 => CardType.Type.Coins, 3 => CardType.Type.Bomb, 5 => CardType.Type.ExtraCards, 6 => CardType.Type.FreeWildCard, 9 => CardType.Type.Sprint, _ => CardType.Type.Standard };
-		config.containsGoldCard = special == CardType.Type.Coins;
-		config.containsWildCard = special == CardType.Type.FreeWildCard;
-		config.containsSprintCard = special == CardType.Type.Sprint;
 		int n = 0;
 		for (int r = 0; r < rows.Length; r++)
 			foreach (var x in rows[r])
 			{
 				var card = Obj("Card" + (++n), holder.transform).AddComponent<LevelEditorCard>();
 				card.transform.localPosition = new Vector3(x, 2f - 0.5f * r, 0.03f - 0.01f * r);
-				if (r == 3 && n == 24) card.cardType = special;
+				// A covered card lies face down: turned half round its vertical axis.
+				if (r < 3) card.transform.localEulerAngles = new Vector3(0, 180, 0);
+				if (r == 3 && n == 24) card.cardType = Special(id);
 			}
 		return holder;
 	}
