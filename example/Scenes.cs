@@ -312,15 +312,20 @@ public static class Scenes
 		Obj("PlayButton", refill.contentHolder.transform).OnClick(refill.PlayButtonPressed);
 	}
 
-	/// <summary>The level editor's scene as a designer opens it: the editor and a level prefab placed in
-	/// it under the prefab's name, its cards with their editor buttons.</summary>
-	public static void BuildLevelEditor(int level)
+	/// <summary>The level editor's scene as a designer opens it: the editor with its play mode, and level
+	/// prefabs placed in it under the prefab's name, their cards with their editor buttons.</summary>
+	public static LevelEditor BuildLevelEditor(EditorPlayMode.Type playMode, params int[] placedLevels)
 	{
 		MainCamera();
-		Obj("Editor").AddComponent<LevelEditor>();
-		var holder = UnityEngine.Object.Instantiate(WithCards(levels, level));
-		holder.name = levels[level - 1].name;
-		foreach (var card in holder.GetComponentsInChildren<LevelEditorCard>()) card.gameObject.AddComponent<LevelEditorCardButtons>();
+		var editor = Obj("Editor").AddComponent<LevelEditor>();
+		editor.playMode = playMode;
+		foreach (int level in placedLevels)
+		{
+			var holder = UnityEngine.Object.Instantiate(WithCards(level));
+			holder.name = WithCards(level).name;
+			foreach (var card in holder.GetComponentsInChildren<LevelEditorCard>()) card.gameObject.AddComponent<LevelEditorCardButtons>();
+		}
+		return editor;
 	}
 
 	static LevelPrefabs LevelPrefabs()
@@ -351,8 +356,7 @@ public static class Scenes
 		faces.AddComponent<CardFaces>();
 		faces.AddComponent<CardBacks>();
 		LevelPrefabs();
-		int id = GameCore.levelID, bonus = id - ChallengeHandler.bonusIDOffset;
-		if (bonus > 0) WithCards(bonusLevels, bonus); else if (id > 0 && id <= levels.Length) WithCards(levels, id);
+		if (GameCore.levelID > 0 && GameCore.levelID <= levels.Length || GameCore.levelID > ChallengeHandler.bonusIDOffset) WithCards(GameCore.levelID);
 		Obj("TouchInput").AddComponent<TouchInput>();
 		foreach (var map in new[] { "Map1", "Map2", "Map3", "MapBonus" })
 			foreach (var kind in new[] { "ODR", "Local" })
@@ -450,11 +454,13 @@ public static class Scenes
 	/// <summary>Some levels hold a special card in the bottom row, as designed levels do.</summary>
 	static CardType.Type Special(int id) => id switch { 2 or 18 => CardType.Type.Coins, 3 => CardType.Type.Bomb, 5 => CardType.Type.ExtraCards, 6 => CardType.Type.FreeWildCard, 9 => CardType.Type.Sprint, _ => CardType.Type.Standard };
 
-	/// <summary>The prefab of level id with its 28 cards placed as tri-peaks, each row one step down in front of the row it
-	/// covers (z 0.01 nearer), face down but the bottom row. They are placed when a scene first needs them, so that the start stays fast.</summary>
-	static GameObject WithCards(GameObject[] prefabs, int id)
+	/// <summary>The prefab of level id (a bonus level's id above ChallengeHandler.bonusIDOffset) with its 28 cards placed as tri-peaks, each row one step
+	/// down in front of the row it covers (z 0.01 nearer), face down but the bottom row. They are placed when a scene first needs them, so that the start stays fast.</summary>
+	public static GameObject WithCards(int id)
 	{
-		var holder = prefabs[id - 1];
+		bool bonus = id > ChallengeHandler.bonusIDOffset;
+		if (bonus) id -= ChallengeHandler.bonusIDOffset;
+		var holder = bonus ? bonusLevels[id - 1] : levels[id - 1];
 		if (holder.transform.childCount > 0) return holder;
 		// Row by row from the peaks down: x of each card.
 		float[][] rows =

@@ -142,6 +142,12 @@ public class GameCore : MonoBehaviour
         }
 
         SoundManager.instance.LoopSound(SoundManager.snd_race_ambient);
+
+        // the level editor's autoplay and error search play the race by themselves, race after race
+        if ((LevelEditor.autoPlay || LevelEditor.checkLevelErrors) && FindObjectOfType<AutoPlayer>() == null)
+        {
+            new GameObject("AutoPlayer").AddComponent<AutoPlayer>();
+        }
     }
 
     // Input
@@ -336,7 +342,8 @@ public class GameCore : MonoBehaviour
     {
         Card wastePileTop = wastePile[wastePile.Count - 1];
 
-        if (wastePileTop.value == 0 || card.value == 0)
+        // the level editor can let every card match
+        if (LevelEditor.matchAllCardsLevelBuilding || wastePileTop.value == 0 || card.value == 0)
         {
             return true;
         }
@@ -799,6 +806,7 @@ public class GameCore : MonoBehaviour
 
         if (currentMedal == 0)
         {
+            CountAutoPlayRace();
             EndStreak();
             DisableInputs();
             SoundManager.instance.PlaySound(SoundManager.snd_end_round_bad);
@@ -858,16 +866,21 @@ public class GameCore : MonoBehaviour
         ChallengeHandler.instance.RaceFinished();
         MGF.analytics.TrackEvent(isBonusLevel ? AnalyticsHandlerAdjust.BONUS_RACES_COMPLETED : AnalyticsHandlerAdjust.RACES_COMPLETED);
 
-        if (LevelEditor.autoPlay)
-        {
-            autoPlayCardsLeft += board.Count;
-            autoPlaySessions++;
-        }
+        CountAutoPlayRace();
 
         UserData.SavePlayerProgress();
         gameUI.HideRewindButton();
         gameUI.HideCardArrows();
         StartCoroutine(GameWonSequence());
+    }
+
+    private void CountAutoPlayRace()
+    {
+        if (LevelEditor.autoPlay)
+        {
+            autoPlayCardsLeft += board.Count;
+            autoPlaySessions++;
+        }
     }
 
     private IEnumerator GameWonSequence()

@@ -43,14 +43,23 @@ public class LevelEditor : MonoBehaviour
             {
                 if (!gameObject.name.Contains("Card") && !gameObject.name.Contains("LevelPrefabs"))
                 {
-                    levelSelected = true;
-                    GameCore.autoPlayCardsLeft = 0;
-                    GameCore.autoPlaySessions = 0;
-                    debugSelectedLevel = gameObject.name;
-                    SceneManager.LoadSceneAsync(GameCore.GetGameSceneName());
-                    break;
+                    allSelectedLevels.Add(gameObject.name);
                 }
             }
+        }
+
+        if (allSelectedLevels.Count > 0)
+        {
+            levelSelected = true;
+            autoPlay = playMode == EditorPlayMode.Type.Autoplay;
+            checkLevelErrors = playMode == EditorPlayMode.Type.SearchForErrors;
+            // the error search plays with every card matching too
+            matchAllCardsLevelBuilding = playMode == EditorPlayMode.Type.Manualplay && matchAllCards || checkLevelErrors;
+            AutoPlayer.playSessionsMax = runsPerLevel;
+            GameCore.autoPlayCardsLeft = 0;
+            GameCore.autoPlaySessions = 0;
+            debugSelectedLevel = allSelectedLevels[0];
+            SceneManager.LoadSceneAsync(GameCore.GetGameSceneName());
         }
     }
 }
