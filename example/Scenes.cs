@@ -321,8 +321,9 @@ public static class Scenes
 		editor.playMode = playMode;
 		foreach (int level in placedLevels)
 		{
-			var holder = UnityEngine.Object.Instantiate(WithCards(level));
-			holder.name = WithCards(level).name;
+			var prefab = WithCards(level);
+			var holder = UnityEngine.Object.Instantiate(prefab);
+			holder.name = prefab.name;
 			foreach (var card in holder.GetComponentsInChildren<LevelEditorCard>()) card.gameObject.AddComponent<LevelEditorCardButtons>();
 		}
 		return editor;

@@ -145,7 +145,6 @@ public class AutoPlayer : MonoBehaviour
     private void NextRace(string level)
     {
         LevelEditor.debugSelectedLevel = level;
-        gameCore = null;
         SceneManager.LoadScene(GameCore.GetGameSceneName());
     }
 
