@@ -570,7 +570,7 @@ public class Card : MonoBehaviour
         RCTween.MoveTo(gameObject, posTween2);
         isFaceUp = true;
 
-        RCTweenObject rotTween = new RCTweenObject(transform.rotation.x, 0, transform.rotation.z, 0.5f, 0, RCTween.EaseType_easeInOutQuad);
+        RCTweenObject rotTween = new RCTweenObject(transform.eulerAngles.x, 0, transform.eulerAngles.z, 0.5f, 0, RCTween.EaseType_easeInOutQuad);
         RCTween.RotateTo(gameObject, rotTween);
     }
 
@@ -584,7 +584,7 @@ public class Card : MonoBehaviour
         RCTween.MoveTo(gameObject, posTween);
         isFaceUp = false;
 
-        RCTweenObject rotTween = new RCTweenObject(transform.rotation.x, 180, transform.rotation.z, 0.5f, 0, RCTween.EaseType_easeInOutQuad);
+        RCTweenObject rotTween = new RCTweenObject(transform.eulerAngles.x, 180, transform.eulerAngles.z, 0.5f, 0, RCTween.EaseType_easeInOutQuad);
         RCTween.RotateTo(gameObject, rotTween);
     }
 
@@ -594,7 +594,7 @@ public class Card : MonoBehaviour
         if (stock.Count != 0)
             z = stock[0].transform.position.z + 0.01f;
 
-        startPosition = new Vector3(stock[0].transform.position.x - LevelBuilder.stockCardsOffset, gameObject.transform.position.y, z);
+        startPosition = new Vector3(stock.Count != 0 ? stock[0].transform.position.x - LevelBuilder.stockCardsOffset : stockPosition.x, gameObject.transform.position.y, z);
         gameObject.transform.position = new Vector3(startPosition.x, startPosition.y, startPosition.z);
 
         RCTweenObject faceXTween = new RCTweenObject(face.transform.localPosition.x + 4, face.transform.localPosition.y - 6, face.transform.localPosition.z, 0.5f, index * 0.1f, RCTween.EaseType_easeOutQuad, true);

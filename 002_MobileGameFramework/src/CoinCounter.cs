@@ -50,6 +50,9 @@ public class CoinCounter : MonoBehaviour
         }
         else
         {
+            // The running animation already counts on from the shown amount, so nothing is
+            // subtracted for this one.
+            this.substractAmountFirst = false;
             coinTickerTimeCounter = 0.0f;
 
             coinsToAddForAnimation += amount;

@@ -377,6 +377,18 @@ public class CoinShop : MonoBehaviour {
 		if (glowAnimationDelay6 != null) {
 			StopCoroutine (glowAnimationDelay6);
 		}
+		if (glowAnimationDelay7 != null) {
+			StopCoroutine (glowAnimationDelay7);
+		}
+		if (glowAnimationDelay8 != null) {
+			StopCoroutine (glowAnimationDelay8);
+		}
+		if (glowAnimationDelay9 != null) {
+			StopCoroutine (glowAnimationDelay9);
+		}
+		if (glowAnimationDelay10 != null) {
+			StopCoroutine (glowAnimationDelay10);
+		}
 
 		SoundManager.instance.PlaySound (SoundManager.snd_store_loop_end);
 		SoundManager.instance.StopSound (SoundManager.snd_store_loop);
@@ -694,7 +706,7 @@ public class CoinShop : MonoBehaviour {
 	}
 
 	void LateUpdate () {
-		if (Input.GetKey (KeyCode.Escape) && GlobalStoreHandler.instance.loader.activeSelf == false) {
+		if (Input.GetKeyDown (KeyCode.Escape) && GlobalStoreHandler.instance.loader.activeSelf == false) {
 
 			if (GlobalStoreHandler.instance.subscriptionPopup.gameObject.activeSelf) {
 				GlobalStoreHandler.instance.subscriptionPopup.CloseButtonPressed ();

@@ -200,7 +200,7 @@ public class DailyRewardHandler
 		{
 			return DATE_IS_NEXT_DAY;
 		}
-		if (dateTime.DayOfYear == 365 || dateTime.DayOfYear == 366)
+		if (dateTime.AddDays(1.0).DayOfYear == 1)
 		{
 			if (currentTime.DayOfYear == 1 && dateTime.Year == currentTime.Year - 1)
 			{

@@ -274,10 +274,11 @@ public class DailyRewardPopup : MonoBehaviour {
 
 	void GetNextDayReward() {
 		ShowCheckmarkGetAnimation (PlayerPrefs.GetInt (PlayerPrefsKeys.DailyRewardProgress));
+		PlayerPrefs.SetInt (PlayerPrefsKeys.DailyRewardProgress, PlayerPrefs.GetInt (PlayerPrefsKeys.DailyRewardProgress) + 1);
 		DailyRewardHandler.DailyRewardCollected ();
 		StartCoroutine (GiveReward (1.8f, PlayerPrefs.GetInt  (PlayerPrefsKeys.DailyRewardProgress)));
 
-		if (PlayerPrefs.GetInt (PlayerPrefsKeys.DailyRewardProgress) == 7) {//LEVEL UP
+		if (PlayerPrefs.GetInt (PlayerPrefsKeys.DailyRewardProgress) == 5) {//LEVEL UP
 			if(PlayerPrefs.GetInt (PlayerPrefsKeys.PlayerLevel) != DailyRewardHandler.maxPlayerLevel) {
 				ShowLevelUpAnimation ();
 			}

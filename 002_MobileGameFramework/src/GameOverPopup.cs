@@ -147,11 +147,6 @@ public class GameOverPopup : MonoBehaviour
 
 	public void Show(int levelID, bool levelStart)
 	{
-		int id = levelID;
-		if (isBonusLevel)
-			id += ChallengeHandler.bonusIDOffset;
-		levelIsReplayed = !(LevelSelection.showLevelDoneFirstTimeAnimationForID == id);
-
 		if (levelID > ChallengeHandler.bonusIDOffset)
 		{
 			isBonusLevel = true;
@@ -159,6 +154,11 @@ public class GameOverPopup : MonoBehaviour
 		}
 		else
 			isBonusLevel = false;
+
+		int id = levelID;
+		if (isBonusLevel)
+			id += ChallengeHandler.bonusIDOffset;
+		levelIsReplayed = !(LevelSelection.showLevelDoneFirstTimeAnimationForID == id);
 
 		challengeCheckmark.SetActive(ChallengeHandler.instance.IsChallengeFinished(levelID));
 		challengeGlow.SetActive(!ChallengeHandler.instance.IsChallengeFinished(levelID));
@@ -570,6 +570,7 @@ public class GameOverPopup : MonoBehaviour
 	{
 		if (!buttonPressed)
 		{
+			buttonPressed = true;
 			LevelSelection.replayLevelWithID = GameCore.levelID;
 			SoundManager.instance.PlaySound(SoundManager.snd_button1);
 			SoundManager.instance.FadeSound(SoundManager.snd_loose, 0.0f, 0.25f);
@@ -766,7 +767,8 @@ public class GameOverPopup : MonoBehaviour
 	{
 		SoundManager.instance.PlaySound(SoundManager.snd_coins);
         Vector3 coinPosition = WorldToCanvasPosition(uiCanvas.GetComponent<RectTransform>(), Camera.main, position);
-        coinPosition = position;
+        if (!purse)
+            coinPosition = position;
         
 		int coinAmount = 8;
 		if (purse)

@@ -467,7 +467,7 @@ public class GameUI : MonoBehaviour {
             {
                 PlayerPrefs.SetInt(PlayerPrefsKeys.PurchasedRewinds, PlayerPrefs.GetInt(PlayerPrefsKeys.PurchasedRewinds) - 1);
             }
-            else
+            else if (GetRewindPrice() != -1)
             {
                 rewindButtonPressedAmount += 1;
             }

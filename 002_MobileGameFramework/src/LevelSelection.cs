@@ -977,7 +977,8 @@ public class LevelSelection : MonoBehaviour
 				gameOverPopup.gameObject.activeSelf == false &&
 				sponsorshipPopup.gameObject.activeSelf == false &&
 				GlobalStoreHandler.instance.starterPackPopup.gameObject.activeSelf == false &&
-				GlobalStoreHandler.instance.holidayPackPopup.gameObject.activeSelf == false)
+				GlobalStoreHandler.instance.holidayPackPopup.gameObject.activeSelf == false &&
+				GlobalStoreHandler.instance.weekendPackPopup.gameObject.activeSelf == false)
 			{
 				LoadTitleScreen();
 			}
@@ -1544,7 +1545,8 @@ public class LevelSelection : MonoBehaviour
         public void ShowGetCoinsLabel(int amount, Vector3 position, bool playSound = true)
         {
             AddCoins(amount);
-			SoundManager.instance.PlaySound(SoundManager.snd_coins);
+			if (playSound)
+				SoundManager.instance.PlaySound(SoundManager.snd_coins);
 
 			Vector3 pos2 = (Vector3)WorldToCanvasPosition(uiCanvas.GetComponent<RectTransform>(), Camera.main, position);
 			pos2 = position;

@@ -74,6 +74,11 @@ public class NativeAdContainer : MonoBehaviour
         Texture2D adInfoTexture = null;
         Texture2D iconTexture = null;
 
+        if (nativeAd.GetAdChoicesLogoTexture() != null)
+        {
+            adInfoTexture = nativeAd.GetAdChoicesLogoTexture();
+        }
+
         try
         {
             if (nativeAd.GetIconTexture() != null)

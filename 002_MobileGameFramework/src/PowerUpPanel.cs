@@ -100,9 +100,9 @@ public class PowerUpPanel : MonoBehaviour
 	
 	private void LateUpdate()
 	{
-		// GetKey stays true every frame the key is held, so a first frame closes any open buy menu
-		// and a later frame hides the panel.
-		if( Input.GetKey( KeyCode.Escape ) )
+		// GetKeyDown is true only on the frame the key goes down, so one press closes an open buy
+		// menu, or else hides the panel.
+		if( Input.GetKeyDown( KeyCode.Escape ) )
 		{
 			BackgroundTouched();
 		}

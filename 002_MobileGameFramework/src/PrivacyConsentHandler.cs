@@ -288,14 +288,12 @@ public class PrivacyConsentHandler : MonoBehaviour
 
     void SetCountryCode(string code)
     {
-        PlayerPrefs.SetString(PlayerPrefsKeys.UserCountryCode, "Android");
+        PlayerPrefs.SetString(PlayerPrefsKeys.UserCountryCode, code);
         SetLanguage();
     }
 
     void SetLanguage()
     {
-        PlayerPrefs.SetString(PlayerPrefsKeys.UserCountryCode, "Android");
-
         if (PlayerPrefs.GetString(PlayerPrefsKeys.UserCountryCode).Equals("CN"))
         {
             I2.Loc.LocalizationManager.CurrentLanguage = "Chinese";

@@ -268,6 +268,8 @@ public class RefillPopup : MonoBehaviour
     {
         yield return new WaitForSeconds(delay);
         AddFreeHorseshoe();
+        // The buttons wait for the horseshoe: a Hide before it would stop this coroutine.
+        buttonPressed = false;
     }
 
     private void SaveRoundID()
@@ -548,7 +550,6 @@ public class RefillPopup : MonoBehaviour
 
         MGF.analytics.TrackEvent(AnalyticsHandlerAdjust.REFILL_VIDEO);
 
-        buttonPressed = false;
         StartCoroutine(AddFreeHorseshoeWithDelay(0.5f));
     }
 

@@ -86,14 +86,9 @@ public class ResultBar : MonoBehaviour
 
         float posX = 96f;
 
-        if (raceNum == 2)
+        foreach (GameObject piece in barPieces)
         {
-            posX += barPieces[0].GetComponent<RectTransform>().rect.width;
-        }
-        else if (raceNum == 3)
-        {
-            posX += barPieces[0].GetComponent<RectTransform>().rect.width;
-            posX += barPieces[1].GetComponent<RectTransform>().rect.width;
+            posX += piece.GetComponent<RectTransform>().rect.width;
         }
 
         GameObject barPiece = Instantiate(barPiecePrefab, base.gameObject.transform);

@@ -127,6 +127,8 @@ public class ResultMedal : MonoBehaviour
         //There Is Something To Show
         if (medalID != 0)
         {
+            txt.SetActive(true);
+
             if (animation == true)
             {
                 tempParticles.SetActive(true);

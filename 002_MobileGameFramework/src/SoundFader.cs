@@ -18,7 +18,10 @@ public class SoundFader : MonoBehaviour {
     {
         audioSource = GetComponent<AudioSource>();
 
-        currVolume = audioSource.volume;
+        // The source's volume already holds the start volume and the global level that Update
+        // multiplies in, so the fade starts from the factor left after them.
+        float volumeScale = volumeDefault * SoundManager.instance.GetGlobalVolumeForSound(audioSource.name);
+        currVolume = volumeScale > 0 ? audioSource.volume / volumeScale : 0;
         startVolume = currVolume;
 
         timeCounter = time;
@@ -32,7 +35,7 @@ public class SoundFader : MonoBehaviour {
         if (timeCounter > 0 && audioSource.isPlaying)
         {
             // val runs from 0 to 1: with time 2, after 0.5 s the counter is 1.5 and val is 0.25,
-            // so a fade-out from 1 gives 0.75 and snaps to 0 once it drops below 0.1.
+            // so a fade-out from 1 to 0 gives 0.75 and snaps to 0 once it drops below 0.1.
             timeCounter -= Time.deltaTime;
 
             //normale zeitdilatation
@@ -43,7 +46,7 @@ public class SoundFader : MonoBehaviour {
                 //if we are fading out
                 if (startVolume > volumeTarget)
                 {
-                    currVolume = startVolume - (startVolume * val);
+                    currVolume = startVolume - ((startVolume - volumeTarget) * val);
 
                     if (currVolume < 0.1f)
                     {

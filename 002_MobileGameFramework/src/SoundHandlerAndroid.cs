@@ -258,13 +258,13 @@ public class SoundHandlerAndroid : MonoBehaviour, ISoundHandler
 
     public void StopSound(AudioSource audioSource)
     {
-        if (isAmbientSound(audioSource.clip.name))
+        if (isAmbientSound(audioSource.gameObject.name))
         {
             audioSource.Stop();
         }
         else
         {
-            foreach (int id in androidStreamIDs[audioSource.clip.name])
+            foreach (int id in androidStreamIDs[audioSource.gameObject.name])
             {
                 AndroidNativeAudio.stop(id);
             }
@@ -298,7 +298,7 @@ public class SoundHandlerAndroid : MonoBehaviour, ISoundHandler
                 List<AudioSource> audioSources = entry.Value;
                 foreach (AudioSource audioSource in audioSources)
                 {
-                    ChangeVolumeSound(audioSource, perc, false);
+                    ChangeVolumeSound(audioSource, 1, false);
                 }
             }
         }
@@ -310,7 +310,7 @@ public class SoundHandlerAndroid : MonoBehaviour, ISoundHandler
 
         foreach (string sound in ambientSound)
         {
-            ChangeVolumeSound(sound, perc, true);
+            ChangeVolumeSound(sound, 1, true);
         }
     }
 
@@ -347,7 +347,7 @@ public class SoundHandlerAndroid : MonoBehaviour, ISoundHandler
         }
         else
         {
-            foreach (int id in androidStreamIDs[audioSource.clip.name])
+            foreach (int id in androidStreamIDs[audioSource.gameObject.name])
             {
                 AndroidNativeAudio.setVolume(id, soundStartVolumes[audioSource.gameObject.name] * perc * globalVolume);
             }

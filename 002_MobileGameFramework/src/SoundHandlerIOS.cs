@@ -228,7 +228,7 @@ public class SoundHandlerIOS : MonoBehaviour, ISoundHandler {
                 List<AudioSource> audioSources = sound.Value;
 
                 foreach(AudioSource audioSource in audioSources) {
-                    ChangeVolumeSound(audioSource, perc, false);
+                    ChangeVolumeSound(audioSource, 1, false);
                 }
             }
         }
@@ -249,7 +249,7 @@ public class SoundHandlerIOS : MonoBehaviour, ISoundHandler {
 
         // Only registered ambient names are touched, each through the name-based overload.
         foreach(string ambientSoundName in ambientSound) {
-            ChangeVolumeSound(ambientSoundName, perc, true);
+            ChangeVolumeSound(ambientSoundName, 1, true);
         }
     }
 

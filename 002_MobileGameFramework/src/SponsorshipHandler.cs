@@ -1,6 +1,7 @@
 using I2.Loc;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class SponsorshipHandler : MonoBehaviour
@@ -21,7 +22,7 @@ public class SponsorshipHandler : MonoBehaviour
         {
             MGF.notifications.ScheduleNotification(LocalizationManager.GetTranslation("common_text_gameName", true, 0, true, false, null, null), LocalizationManager.GetTranslation("notification_text_sponsorship", true, 0, true, false, null, null), 100, waitingTime);
         }
-        PlayerPrefs.SetString(PlayerPrefsKeys.LastTimeGotSponsorship, CountdownHelper.GetCurrentTime().ToString());
+        PlayerPrefs.SetString(PlayerPrefsKeys.LastTimeGotSponsorship, CountdownHelper.GetCurrentTime().ToString(CultureInfo.InvariantCulture));
     }
 
     public static int GetRemainingSeconds()
@@ -30,20 +31,21 @@ public class SponsorshipHandler : MonoBehaviour
         {
             return 0;
         }
-        DateTime dateTime = DateTime.Parse(PlayerPrefs.GetString(PlayerPrefsKeys.LastTimeGotSponsorship));
+        DateTime dateTime = DateTime.Parse(PlayerPrefs.GetString(PlayerPrefsKeys.LastTimeGotSponsorship), CultureInfo.InvariantCulture);
         TimeSpan timeSpan = CountdownHelper.GetCurrentTime() - dateTime;
         int num = Mathf.FloorToInt((float)timeSpan.TotalSeconds);
         int num2 = waitingTime - num;
         if (num2 > waitingTime + 100)
         {
             FixTimeIssue();
+            num2 = waitingTime;
         }
         return Mathf.Max(0, num2);
     }
 
     public static void FixTimeIssue()
     {
-        PlayerPrefs.SetString(PlayerPrefsKeys.LastTimeGotSponsorship, CountdownHelper.GetCurrentTime().ToString());
+        PlayerPrefs.SetString(PlayerPrefsKeys.LastTimeGotSponsorship, CountdownHelper.GetCurrentTime().ToString(CultureInfo.InvariantCulture));
     }
 
     public static int GetTotalSponsorship()

@@ -63,7 +63,7 @@ public class SponsorshipPopup : MonoBehaviour
         }
         else
         {
-            memoText.text = I2.Loc.LocalizationManager.GetTranslation("sponsorship_text_oneCompletedTrack").Replace("$x", totalPurses.ToString()).Replace("$y", totalStars.ToString());
+            memoText.text = I2.Loc.LocalizationManager.GetTranslation("sponsorship_text_xCompletedTracks").Replace("$x", totalPurses.ToString()).Replace("$y", totalStars.ToString());
         }
         // The maximum is the product of the three constants, e.g. 10 tracks × 10 levels × 3 stars
         // gives "x/300".

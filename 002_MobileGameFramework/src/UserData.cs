@@ -879,7 +879,11 @@ public class UserData
 		currLevelID = 0;
 		foreach (var kvp in oldChallengeFinishedInfotOld)
 		{
-			currLevelID = kvp.Key * 3;
+			// bonus levels keep their offset, as in the stars above
+			if (kvp.Key > ChallengeHandler.bonusIDOffset)
+				currLevelID = (kvp.Key - ChallengeHandler.bonusIDOffset) * 3 + ChallengeHandler.bonusIDOffset;
+			else
+				currLevelID = kvp.Key * 3;
 			if(kvp.Value == 1)
 			{
 				PlayerPrefs.SetInt(PlayerPrefsKeys.ChallengeFinished + (currLevelID - 2), 1);

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's WWW download, handed on to System.Net.Http. The request goes to the
-// host that the setting STANDIN_WWW_HOST names (this machine unless set), not to the server the code
-// names. The frame that first asks whether it is done waits for the answer (at most ten seconds).
+// host (and port, as host:port) that the setting STANDIN_WWW_HOST names (this machine unless set), not
+// to the server the code names. The frame that first asks whether it is done waits for the answer (at most ten seconds).
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -14,7 +14,9 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			var address = new UriBuilder(url) { Host = Environment.GetEnvironmentVariable("STANDIN_WWW_HOST") ?? "localhost" };
+			var host = (Environment.GetEnvironmentVariable("STANDIN_WWW_HOST") ?? "localhost").Split(':');
+			var address = new UriBuilder(url) { Host = host[0] };
+			if (host.Length > 1) address.Port = int.Parse(host[1]);
 			request = client.GetStringAsync(address.Uri);
 		}
 

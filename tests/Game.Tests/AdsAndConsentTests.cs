@@ -1,4 +1,8 @@
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using MobileGameFramework.Analytics;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -69,14 +73,15 @@ public class AdsAndConsentTests : StandInTest
 		Assert.True(MGF.ads.IsUnskippableVideoAdReady());
 		Assert.True(MGF.ads.IsInterstitialAdReady());
 
-		// The next start, online, applies the saved answer: no popup and no region lookup.
+		// The next start, online, applies the saved answer: no popup, and only the country (never looked
+		// up, as the player was offline) is asked for.
 		Host.Quit();
 		Host.Reset();
 		Host.LoadScene(Scenes.StartScreenName);
 		Host.Step(2);
 		Assert.False(PrivacyConsentHandler.instance.consentPopup.gameObject.activeSelf);
 		Assert.Contains("IronSource: consent True", Host.log);
-		Assert.DoesNotContain(Host.log, line => line.StartsWith("WWW error"));
+		Assert.Contains("RequestLocationDataForLanguageSettings!", Host.log);
 		Assert.Empty(Host.exceptions);
 	}
 
@@ -98,6 +103,44 @@ public class AdsAndConsentTests : StandInTest
 		Assert.DoesNotContain("GameAnalytics: initialised", Host.log);
 		Host.Step(2);
 		Assert.True(MGF.ads.IsUnskippableVideoAdReady());
+		Assert.Empty(Host.exceptions);
+	}
+
+	/// <summary>The region lookup, answered on this machine for a player in China: no consent is asked, the
+	/// country is saved, the game turns to Chinese and ironSource gets no consent call.</summary>
+	[Fact]
+	public void LookupOutsideTheEUSavesTheCountryAndChinaGetsChinese()
+	{
+		if (RunInFreshApp()) return;
+		var lookup = new TcpListener(IPAddress.Loopback, 0);
+		lookup.Start();
+		System.Environment.SetEnvironmentVariable("STANDIN_WWW_HOST", "127.0.0.1:" + ((IPEndPoint)lookup.LocalEndpoint).Port);
+		try
+		{
+			lookup.AcceptTcpClientAsync().ContinueWith(accepted =>
+			{
+				using var client = accepted.Result;
+				var stream = client.GetStream();
+				var request = new StreamReader(stream);
+				while (!string.IsNullOrEmpty(request.ReadLine())) { }
+				var body = Encoding.UTF8.GetBytes("{\"country_code\":\"CN\",\"location\":{\"is_eu\":false}}");
+				stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n"));
+				stream.Write(body);
+			});
+			Scenes.Register();
+			Host.LoadScene(Scenes.StartScreenName);
+			Host.Step(2);
+		}
+		finally
+		{
+			System.Environment.SetEnvironmentVariable("STANDIN_WWW_HOST", null);
+			lookup.Stop();
+		}
+
+		Assert.Equal(PrivacyConsentHandler.UserConsentStates.NotNeeded, PrivacyConsentHandler.instance.GetSavedUserConsentState());
+		Assert.Equal("CN", PlayerPrefs.GetString(PlayerPrefsKeys.UserCountryCode));
+		Assert.Equal("Chinese", I2.Loc.LocalizationManager.CurrentLanguage);
+		Assert.DoesNotContain(Host.log, line => line.StartsWith("IronSource: consent"));
 		Assert.Empty(Host.exceptions);
 	}
 }

@@ -192,6 +192,11 @@ public class GameCoreTests : StandInTest
 		Assert.True(Host.StepUntil(() => ui.gameOverPopup.gameObject.activeSelf, 20f));
 		Assert.False(ui.gameLostPopup.gameObject.activeSelf);
 		Assert.Equal(1, UserData.starsInModules[4]);
+		// The result's medal carries its tier's label.
+		var medal = ui.gameOverPopup.medal1;
+		Assert.True(medal.BronzeMedal.activeSelf);
+		Assert.True(medal.BronzeText.activeSelf);
+		Assert.False(medal.GoldText.activeSelf);
 		Assert.Empty(Host.exceptions);
 	}
 

@@ -132,6 +132,25 @@ public class MapTests : StandInTest
 
 		Assert.False(Player.Dot(18).bubble.activeSelf);
 	}
+
+	/// <summary>A save of the old map, where one old level made three of today's, started anew: each level's
+	/// finished challenge, a bonus level's included, passes to its three levels.</summary>
+	[Fact]
+	public void OldSaveKeepsTheFinishedChallengesOfItsLevelsAndBonusLevels()
+	{
+		if (RunInFreshApp()) return;
+		PlayerPrefs.SetInt(PlayerPrefsKeys.NumberOfStarts, 3);
+		PlayerPrefs.SetString(PlayerPrefsKeys.StarsForEachModule, "1:3;100001:2");
+		PlayerPrefs.SetInt(PlayerPrefsKeys.ChallengeFinished + 1, 1);
+		PlayerPrefs.SetInt(PlayerPrefsKeys.ChallengeFinished + 100001, 1);
+		Scenes.Register();
+		Host.LoadScene(Scenes.StartScreenName);
+		Host.Step();
+
+		Assert.Equal("1:3;2:3;3:3;100001:2;100002:2;100003:2", PlayerPrefs.GetString(PlayerPrefsKeys.StarsForEachModule));
+		foreach (int level in new[] { 1, 2, 3, 100001, 100002, 100003 })
+			Assert.Equal(1, PlayerPrefs.GetInt(PlayerPrefsKeys.ChallengeFinished + level));
+	}
 }
 
 /// <summary>A player's saved progress, set before the start screen loads where playing there would take long:

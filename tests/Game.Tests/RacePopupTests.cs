@@ -55,7 +55,10 @@ public class RacePopupTests : StandInTest
 		Host.Click(ButtonIn(popup.purseOverlay.transform, "GotItButton"));
 		Assert.True(popup.nextButton.gameObject.activeSelf);
 
+		// A second tap before the map loads counts nothing more.
 		Assert.True(Host.Click(popup.replayButton));
+		Host.Click(popup.replayButton);
+		Assert.Equal(1, PlayerPrefs.GetInt(PlayerPrefsKeys.LevelCompleteCounter));
 		Assert.True(Host.StepUntil(() => Player.OnMap));
 		Host.StepSeconds(1f);
 		var levelPopup = LevelSelection.instance.gameOverPopup;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -71,6 +72,28 @@ public class SponsorshipTests : StandInTest
 		Assert.True(Press(Popup.comebackLaterButton));
 		Assert.False(Popup.gameObject.activeSelf);
 		Assert.Equal(6400, UserData.coins);
+		Assert.Empty(Host.exceptions);
+	}
+
+	/// <summary>Two tracks' purses claimed: the memo tells of more than one track. The claim, made while the
+	/// device had another language, still counts down once the language is changed back.</summary>
+	[Fact]
+	public void MemoCountsTheClaimedPursesAndTheWaitOutlastsALanguageChange()
+	{
+		if (RunInFreshApp()) return;
+		ToTheMapHaving(36, id => 3, "0,1,");
+		Assert.True(Press(UI.gameObject));
+		Assert.Equal("sponsorship_text_xCompletedTracks", Popup.memoText.text);
+
+		var language = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { Assert.True(Host.Click(Popup.claimButton.GetComponent<Button>())); }
+		finally { CultureInfo.CurrentCulture = language; }
+		Host.StepSeconds(1f);
+
+		Assert.True(Press(UI.gameObject));
+		Assert.True(Popup.comebackLaterButton.activeSelf);
+		Assert.False(Popup.claimButton.activeSelf);
 		Assert.Empty(Host.exceptions);
 	}
 
