@@ -845,7 +845,7 @@ public class CoinShop : MonoBehaviour {
     }
 
 	private void SetVideoAdTimer() {
-		PlayerPrefs.SetString (PlayerPrefsKeys.VideoAdWatchedTimer, CountdownHelper.GetCurrentTime ().ToString ());
+		PlayerPrefs.SetString (PlayerPrefsKeys.VideoAdWatchedTimer, CountdownHelper.GetCurrentTime ().ToString ("s"));
 	}
 
 	private int GetRemainingVideoAdSeconds() {
@@ -881,7 +881,7 @@ public class CoinShop : MonoBehaviour {
 	}
 
 	private void FixTimeIssue() {
-		PlayerPrefs.SetString (PlayerPrefsKeys.VideoAdWatchedTimer, CountdownHelper.GetCurrentTime ().ToString ());
+		PlayerPrefs.SetString (PlayerPrefsKeys.VideoAdWatchedTimer, CountdownHelper.GetCurrentTime ().ToString ("s"));
 	}
 
 	public void ShowLoadingScreen() {

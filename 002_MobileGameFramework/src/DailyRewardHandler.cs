@@ -63,11 +63,11 @@ public class DailyRewardHandler
 			firstStartUp = false;
 			if (useDebugDate)
 			{
-				PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardLastTime, debugDate.ToString());
+				PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardLastTime, debugDate.ToString("s"));
 			}
 			else
 			{
-				PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardLastTime, CountdownHelper.GetCurrentTime().ToString());
+				PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardLastTime, CountdownHelper.GetCurrentTime().ToString("s"));
 			}
 		}
 	}
@@ -83,11 +83,11 @@ public class DailyRewardHandler
 		}
 		if (useDebugDate)
 		{
-			PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardLastTime, debugDate.ToString());
+			PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardLastTime, debugDate.ToString("s"));
 		}
 		else
 		{
-			PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardLastTime, now.ToString());
+			PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardLastTime, now.ToString("s"));
 		}
 		if (num)
 		{
@@ -153,11 +153,11 @@ public class DailyRewardHandler
 			}
 			if (dateTime.DayOfYear == now.DayOfYear && dateTime.Year == now.Year)
 			{
-				PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardLastTime, PlayFabHandler.instance.GetRealTime().ToString());
+				PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardLastTime, PlayFabHandler.instance.GetRealTime().ToString("s"));
 			}
 			else if (dateTime.AddDays(1.0).DayOfYear == now.DayOfYear && dateTime.AddDays(1.0).Year == now.Year)
 			{
-				PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardLastTime, PlayFabHandler.instance.GetRealTime().AddDays(-1.0).ToString());
+				PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardLastTime, PlayFabHandler.instance.GetRealTime().AddDays(-1.0).ToString("s"));
 			}
 			PlayerPrefs.SetInt(PlayerPrefsKeys.DailyRewardLastTimeFromPlayFab, 1);
 		}
@@ -169,11 +169,11 @@ public class DailyRewardHandler
 			}
 			if (dateTime.DayOfYear == DateTime.Now.DayOfYear && dateTime.Year == DateTime.Now.Year)
 			{
-				PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardLastTime, now.ToString());
+				PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardLastTime, now.ToString("s"));
 			}
 			else if (dateTime.AddDays(1.0).DayOfYear == DateTime.Now.AddSeconds(-1f * @float).DayOfYear && dateTime.AddDays(1.0).Year == DateTime.Now.AddSeconds(-1f * @float).Year)
 			{
-				PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardLastTime, now.AddDays(-1.0).ToString());
+				PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardLastTime, now.AddDays(-1.0).ToString("s"));
 			}
 			PlayerPrefs.SetInt(PlayerPrefsKeys.DailyRewardLastTimeFromPlayFab, 0);
 		}
@@ -257,7 +257,7 @@ public class DailyRewardHandler
 	public static void RegisterNotification()
 	{
 		DateTime dateTime = DateTime.Now.AddSeconds(86400.0);
-		PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardNotificationFireDate, dateTime.ToString());
+		PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardNotificationFireDate, dateTime.ToString("s"));
 	}
 
 	public static bool WillFireNotification()

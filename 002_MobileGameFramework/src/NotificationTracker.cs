@@ -193,12 +193,12 @@ public class NotificationTracker : MonoBehaviour
     private static void SaveData()
     {
         // Each entry is written as id$date followed by a semicolon, so two entries give
-        // id$date;id$date;. The date uses the current culture's DateTime.ToString, which LoadData
-        // reads back with DateTime.Parse.
+        // id$date;id$date;. The date is written in the sortable form, which LoadData reads back with
+        // DateTime.Parse in any culture.
         string data = string.Empty;
         foreach (KeyValuePair<int, DateTime> entry in notificationTriggerDates)
         {
-            data += entry.Key.ToString() + "$" + entry.Value.ToString() + ";";
+            data += entry.Key.ToString() + "$" + entry.Value.ToString("s") + ";";
         }
         PlayerPrefs.SetString(PlayerPrefsKeys.RegisteredNotifications, data);
     }

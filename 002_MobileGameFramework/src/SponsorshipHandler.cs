@@ -1,7 +1,6 @@
 using I2.Loc;
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
 
 public class SponsorshipHandler : MonoBehaviour
@@ -22,7 +21,7 @@ public class SponsorshipHandler : MonoBehaviour
         {
             MGF.notifications.ScheduleNotification(LocalizationManager.GetTranslation("common_text_gameName", true, 0, true, false, null, null), LocalizationManager.GetTranslation("notification_text_sponsorship", true, 0, true, false, null, null), 100, waitingTime);
         }
-        PlayerPrefs.SetString(PlayerPrefsKeys.LastTimeGotSponsorship, CountdownHelper.GetCurrentTime().ToString(CultureInfo.InvariantCulture));
+        PlayerPrefs.SetString(PlayerPrefsKeys.LastTimeGotSponsorship, CountdownHelper.GetCurrentTime().ToString("s"));
     }
 
     public static int GetRemainingSeconds()
@@ -31,7 +30,7 @@ public class SponsorshipHandler : MonoBehaviour
         {
             return 0;
         }
-        DateTime dateTime = DateTime.Parse(PlayerPrefs.GetString(PlayerPrefsKeys.LastTimeGotSponsorship), CultureInfo.InvariantCulture);
+        DateTime dateTime = DateTime.Parse(PlayerPrefs.GetString(PlayerPrefsKeys.LastTimeGotSponsorship));
         TimeSpan timeSpan = CountdownHelper.GetCurrentTime() - dateTime;
         int num = Mathf.FloorToInt((float)timeSpan.TotalSeconds);
         int num2 = waitingTime - num;
@@ -45,7 +44,7 @@ public class SponsorshipHandler : MonoBehaviour
 
     public static void FixTimeIssue()
     {
-        PlayerPrefs.SetString(PlayerPrefsKeys.LastTimeGotSponsorship, CountdownHelper.GetCurrentTime().ToString(CultureInfo.InvariantCulture));
+        PlayerPrefs.SetString(PlayerPrefsKeys.LastTimeGotSponsorship, CountdownHelper.GetCurrentTime().ToString("s"));
     }
 
     public static int GetTotalSponsorship()

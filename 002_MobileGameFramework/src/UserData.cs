@@ -43,7 +43,7 @@ public class UserData
 			PlayerPrefs.SetInt(PlayerPrefsKeys.OptionsNotificationsOn, 1);
 			
 			PlayerPrefs.SetString(PlayerPrefsKeys.LastStartupDateTime, DateTime.Now.ToString());
-			PlayerPrefs.SetString(PlayerPrefsKeys.DateOfFirstSession, DateTime.Now.ToString());
+			PlayerPrefs.SetString(PlayerPrefsKeys.DateOfFirstSession, DateTime.Now.ToString("s"));
 			PlayerPrefs.SetInt(PlayerPrefsKeys.LevelsUntilSpecialCard, UnityEngine.Random.Range(2, 6)); // min, max exclusiv -> 2,3,4,5
 			PlayerPrefs.SetInt(PlayerPrefsKeys.PurchasedMoreCards, 2);
 

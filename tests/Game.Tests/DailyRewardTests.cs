@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -84,6 +85,13 @@ public class DailyRewardTests : StandInTest
 		PlayerPrefs.SetInt(PlayerPrefsKeys.DailyRewardLastTimeFromPlayFab, 1);
 		Assert.Equal(DailyRewardHandler.DATE_IS_NEXT_DAY, After(DateTime.Now.AddDays(-1)));
 		Assert.Equal(0, PlayerPrefs.GetInt(PlayerPrefsKeys.DailyRewardLastTimeFromPlayFab));
+
+		// A claim made while the device had another language still reads as today's once it is changed back.
+		var language = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { DailyRewardHandler.DailyRewardCollected(); }
+		finally { CultureInfo.CurrentCulture = language; }
+		Assert.Equal(DailyRewardHandler.DATE_IS_SAME_DAY, DailyRewardHandler.CanGetDailyBonus());
 		Assert.Empty(Host.exceptions);
 	}
 
