@@ -14,25 +14,21 @@ public class AchievementData
     public void IncrementAchievement()
     {
         float addend = 1 / FullAmount;
-        float result = addend + GetCurrent();
-        SetPercent(result);
+        SetPercent(addend + GetCurrent());
 
 
     }
 
     public void SetAchievementTo(int value)
     {
-        float result = 1 / FullAmount * value;
-        SetPercent(result);
+        SetPercent(1 / FullAmount * value);
     }
     void SetPercent(float value)
     {
         value = Mathf.Min(value, 1);
         PlayerPrefs.SetFloat(ID, value);
 
-        double percentage = GetPercent(value);
-
-        MGF.achievements.UpdateAchievement(ID, percentage, false);
+        MGF.achievements.UpdateAchievement(ID, GetPercent(value), false);
     }
     double GetPercent(float value)
     {

@@ -164,23 +164,23 @@ public class BonusLevelSelection : MonoBehaviour
         }
 
         // Make the image active
-        GameObject tempImage = null;
+        GameObject pageImage = null;
 
         for (int i = 0; i < backgroundImages.Count; i++)
         {
             if (i == page)
             {
-                tempImage = backgroundImages[i].gameObject;
+                pageImage = backgroundImages[i].gameObject;
             }
         }
 
-        if (tempImage != null)
+        if (pageImage != null)
         {
-            tempImage.transform.SetAsLastSibling();
-            tempImage.SetActive(true);
+            pageImage.transform.SetAsLastSibling();
+            pageImage.SetActive(true);
 
-            RCTween.Stop(tempImage);
-            tempImage.SetAlpha(1f);
+            RCTween.Stop(pageImage);
+            pageImage.SetAlpha(1f);
         }
 
         // Make deactive

@@ -658,8 +658,8 @@ public class Card : MonoBehaviour
 
         gameObject.transform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, gameCore.wastePile[gameCore.wastePile.Count - 1].transform.position.z - 0.01f);
 
-        RCTweenObject g2Tween = new RCTweenObject(gameObject.transform.position.x + 2 * xEffect, gameObject.transform.position.y - 8, transform.position.z, 0.5f, 0 * 0.5f, RCTween.EaseType_easeInQuad);
-        RCTween.MoveTo(gameObject, g2Tween);
+        RCTweenObject posTween = new RCTweenObject(gameObject.transform.position.x + 2 * xEffect, gameObject.transform.position.y - 8, transform.position.z, 0.5f, 0 * 0.5f, RCTween.EaseType_easeInQuad);
+        RCTween.MoveTo(gameObject, posTween);
         
         RCTweenObject faceXTween = new RCTweenObject(face.transform.localPosition.x, face.transform.localPosition.y + 4, face.transform.localPosition.z, 0.25f, 0.0f, RCTween.EaseType_easeOutQuad, true);
         RCTweenObject faceYTween = new RCTweenObject(face.transform.localPosition.x, face.transform.localPosition.y, face.transform.localPosition.z, 0.25f, 0.25f, RCTween.EaseType_easeInQuad, true);
@@ -693,8 +693,8 @@ public class Card : MonoBehaviour
 
         gameObject.transform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, gameCore.wastePile[gameCore.wastePile.Count - 1].transform.position.z - 0.01f);
 
-        RCTweenObject g2Tween = new RCTweenObject(gameObject.transform.position.x + 2 * xEffect, gameObject.transform.position.y - 8, transform.position.z, 0.5f, 0 * 0.5f, RCTween.EaseType_easeInQuad);
-        RCTween.MoveTo(gameObject, g2Tween);
+        RCTweenObject posTween = new RCTweenObject(gameObject.transform.position.x + 2 * xEffect, gameObject.transform.position.y - 8, transform.position.z, 0.5f, 0 * 0.5f, RCTween.EaseType_easeInQuad);
+        RCTween.MoveTo(gameObject, posTween);
         
         RCTweenObject faceXTween = new RCTweenObject(face.transform.localPosition.x, face.transform.localPosition.y + 4, face.transform.localPosition.z, 0.25f, 0.0f, RCTween.EaseType_easeOutQuad, true);
         RCTweenObject faceYTween = new RCTweenObject(face.transform.localPosition.x, face.transform.localPosition.y, face.transform.localPosition.z, 0.25f, 0.25f, RCTween.EaseType_easeInQuad, true);
@@ -772,8 +772,7 @@ public class Card : MonoBehaviour
     {
         yield return new WaitForSeconds(delay); 
         firework.SetActive(true);
-        string tempSound = Random.value < 0.5F ? SoundManager.snd_fireworks1 : SoundManager.snd_fireworks2;
-        SoundManager.instance.PlaySound(tempSound);
+        SoundManager.instance.PlaySound(Random.value < 0.5F ? SoundManager.snd_fireworks1 : SoundManager.snd_fireworks2);
         switch (Random.Range(0, 4))
         {
             case 0:
@@ -801,10 +800,10 @@ public class Card : MonoBehaviour
                 }
                 break;
         }
-        ParticleSystem pa = firework.GetComponent<ParticleSystem>();
+        ParticleSystem fireworkParticles = firework.GetComponent<ParticleSystem>();
         firework.SetActive(false);
-        pa.Clear();
-        pa.Play();
+        fireworkParticles.Clear();
+        fireworkParticles.Play();
         firework.SetActive(true);
     }
 

@@ -39,8 +39,8 @@ public class ChallengeCardsAlternatingColors : Challenge
         }
         if (lastCardSuit != -1)
         {
-            if (((lastCardSuit == 1 || lastCardSuit == 4) && (card.suit == 2 || card.suit == 3)) ||
-                ((lastCardSuit == 2 || lastCardSuit == 3) && (card.suit == 1 || card.suit == 4)))
+            if (((lastCardSuit == 1 || lastCardSuit == 4) && (card.suit == Suits.Hearts || card.suit == Suits.Diamonds)) ||
+                ((lastCardSuit == Suits.Hearts || lastCardSuit == Suits.Diamonds) && (card.suit == 1 || card.suit == 4)))
             {
                 this.currentQuantity++;
             }

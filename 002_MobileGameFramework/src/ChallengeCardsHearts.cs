@@ -32,7 +32,7 @@ public class ChallengeCardsHearts : Challenge
         {
             return;
         }
-        if (card.suit == 2)
+        if (card.suit == Suits.Hearts)
         {
             this.currentQuantity++;
         }

@@ -32,7 +32,7 @@ public class ChallengeCardsNoDiamonds : Challenge
         {
             return;
         }
-        if (card.suit != 3)
+        if (card.suit != Suits.Diamonds)
         {
             this.currentQuantity++;
         }

@@ -32,7 +32,7 @@ public class ChallengeCardsNoHearts : Challenge
         {
             return;
         }
-        if (card.suit != 2)
+        if (card.suit != Suits.Hearts)
         {
             this.currentQuantity++;
         }

@@ -39,7 +39,7 @@ public class ChallengeCardsSameColor : Challenge
         }
         if (lastCardSuit != -1)
         {
-            if (((lastCardSuit == 2 || lastCardSuit == 3) && (card.suit == 2 || card.suit == 3)) ||
+            if (((lastCardSuit == Suits.Hearts || lastCardSuit == Suits.Diamonds) && (card.suit == Suits.Hearts || card.suit == Suits.Diamonds)) ||
                 ((lastCardSuit == 1 || lastCardSuit == 4) && (card.suit == 1 || card.suit == 4)))
             {
                 this.currentQuantity++;

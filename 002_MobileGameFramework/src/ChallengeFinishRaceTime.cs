@@ -37,7 +37,7 @@ public class ChallengeFinishRaceTime : Challenge
         }
 
         System.TimeSpan timeElapsed = UnbiasedTime.Instance.Now() - startTime;
-        int elapsedSeconds = (int)Mathf.FloorToInt((float)timeElapsed.TotalSeconds);
+        int elapsedSeconds = Mathf.FloorToInt((float)timeElapsed.TotalSeconds);
 
         challengeHandler.UpdateUI();
         if (elapsedSeconds < availableTime)
