@@ -27,33 +27,33 @@ public class DailyRewardHandler
 
 	public static int[] GetRewardIntsForLevel(int playerLevel)
 	{
-		int[] array = new int[7];
-		array[0] = 1000 + (playerLevel - 1) * 100;
-		array[1] = 1250 + (playerLevel - 1) * 150;
-		array[2] = 1500 + (playerLevel - 1) * 250;
-		array[4] = 3000 + (playerLevel - 1) * 300;
-		array[5] = 3500 + (playerLevel - 1) * 500;
+		int[] rewards = new int[7];
+		rewards[0] = 1000 + (playerLevel - 1) * 100;
+		rewards[1] = 1250 + (playerLevel - 1) * 150;
+		rewards[2] = 1500 + (playerLevel - 1) * 250;
+		rewards[4] = 3000 + (playerLevel - 1) * 300;
+		rewards[5] = 3500 + (playerLevel - 1) * 500;
 		if (playerLevel == 1)
 		{
-			array[3] = 1;
+			rewards[3] = 1;
 		}
 		else if (playerLevel < 8)
 		{
-			array[3] = 2;
+			rewards[3] = 2;
 		}
 		else
 		{
-			array[3] = 3;
+			rewards[3] = 3;
 		}
 		if (playerLevel < 3)
 		{
-			array[6] = 1;
+			rewards[6] = 1;
 		}
 		else
 		{
-			array[6] = 2;
+			rewards[6] = 2;
 		}
-		return array;
+		return rewards;
 	}
 
 	public static void SetCurrentDate()
@@ -75,11 +75,11 @@ public class DailyRewardHandler
 	public static void DailyRewardCollected()
 	{
 		DateTime now = UnbiasedTime.Instance.Now();
-		bool num = false;
+		bool fromPlayFab = false;
 		if (PlayFabHandler.instance.isLoggedIn && !PlayFabHandler.instance.isFetchingTime)
 		{
 			now = PlayFabHandler.instance.GetRealTime();
-			num = true;
+			fromPlayFab = true;
 		}
 		if (useDebugDate)
 		{
@@ -89,7 +89,7 @@ public class DailyRewardHandler
 		{
 			PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardLastTime, now.ToString("s"));
 		}
-		if (num)
+		if (fromPlayFab)
 		{
 			PlayerPrefs.SetInt(PlayerPrefsKeys.DailyRewardLastTimeFromPlayFab, 1);
 		}
@@ -142,20 +142,20 @@ public class DailyRewardHandler
 
 	public static void ValidateDailyRewardLastTime()
 	{
-		DateTime dateTime = DateTime.Parse(PlayerPrefs.GetString(PlayerPrefsKeys.DailyRewardLastTime));
+		DateTime lastTime = DateTime.Parse(PlayerPrefs.GetString(PlayerPrefsKeys.DailyRewardLastTime));
 		DateTime now = UnbiasedTime.Instance.Now();
-		float @float = PlayerPrefs.GetFloat(PlayerPrefsKeys.PlayFabServerTimeOffset);
+		float serverTimeOffset = PlayerPrefs.GetFloat(PlayerPrefsKeys.PlayFabServerTimeOffset);
 		if (PlayFabHandler.instance.isLoggedIn && !PlayFabHandler.instance.isFetchingTime)
 		{
 			if (PlayerPrefs.GetInt(PlayerPrefsKeys.DailyRewardLastTimeFromPlayFab) == 1)
 			{
 				return;
 			}
-			if (dateTime.DayOfYear == now.DayOfYear && dateTime.Year == now.Year)
+			if (lastTime.DayOfYear == now.DayOfYear && lastTime.Year == now.Year)
 			{
 				PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardLastTime, PlayFabHandler.instance.GetRealTime().ToString("s"));
 			}
-			else if (dateTime.AddDays(1.0).DayOfYear == now.DayOfYear && dateTime.AddDays(1.0).Year == now.Year)
+			else if (lastTime.AddDays(1.0).DayOfYear == now.DayOfYear && lastTime.AddDays(1.0).Year == now.Year)
 			{
 				PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardLastTime, PlayFabHandler.instance.GetRealTime().AddDays(-1.0).ToString("s"));
 			}
@@ -167,11 +167,11 @@ public class DailyRewardHandler
 			{
 				return;
 			}
-			if (dateTime.DayOfYear == DateTime.Now.DayOfYear && dateTime.Year == DateTime.Now.Year)
+			if (lastTime.DayOfYear == DateTime.Now.DayOfYear && lastTime.Year == DateTime.Now.Year)
 			{
 				PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardLastTime, now.ToString("s"));
 			}
-			else if (dateTime.AddDays(1.0).DayOfYear == DateTime.Now.AddSeconds(-1f * @float).DayOfYear && dateTime.AddDays(1.0).Year == DateTime.Now.AddSeconds(-1f * @float).Year)
+			else if (lastTime.AddDays(1.0).DayOfYear == DateTime.Now.AddSeconds(-1f * serverTimeOffset).DayOfYear && lastTime.AddDays(1.0).Year == DateTime.Now.AddSeconds(-1f * serverTimeOffset).Year)
 			{
 				PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardLastTime, now.AddDays(-1.0).ToString("s"));
 			}
@@ -186,23 +186,23 @@ public class DailyRewardHandler
 			return DATE_IS_NEXT_DAY;
 		}
 		ValidateDailyRewardLastTime();
-		DateTime dateTime = DateTime.Parse(PlayerPrefs.GetString(PlayerPrefsKeys.DailyRewardLastTime));
+		DateTime lastTime = DateTime.Parse(PlayerPrefs.GetString(PlayerPrefsKeys.DailyRewardLastTime));
 		DateTime currentTime = CountdownHelper.GetCurrentTime();
 		if (useDebugDate)
 		{
 			currentTime = debugDate;
 		}
-		if ((dateTime.DayOfYear == currentTime.DayOfYear && dateTime.Year == currentTime.Year) || (dateTime.DayOfYear > currentTime.DayOfYear && dateTime.Year == currentTime.Year))
+		if ((lastTime.DayOfYear == currentTime.DayOfYear && lastTime.Year == currentTime.Year) || (lastTime.DayOfYear > currentTime.DayOfYear && lastTime.Year == currentTime.Year))
 		{
 			return DATE_IS_SAME_DAY;
 		}
-		if (dateTime.DayOfYear == currentTime.DayOfYear - 1 && dateTime.Year == currentTime.Year)
+		if (lastTime.DayOfYear == currentTime.DayOfYear - 1 && lastTime.Year == currentTime.Year)
 		{
 			return DATE_IS_NEXT_DAY;
 		}
-		if (dateTime.AddDays(1.0).DayOfYear == 1)
+		if (lastTime.AddDays(1.0).DayOfYear == 1)
 		{
-			if (currentTime.DayOfYear == 1 && dateTime.Year == currentTime.Year - 1)
+			if (currentTime.DayOfYear == 1 && lastTime.Year == currentTime.Year - 1)
 			{
 				return DATE_IS_NEXT_DAY;
 			}
@@ -219,27 +219,26 @@ public class DailyRewardHandler
 		if (WillScheduleNotification())
 		{
 			MGF.notifications.CancelNotification(1);
-			int num = 7 - PlayerPrefs.GetInt(PlayerPrefsKeys.DailyRewardProgress);
-			string text = LocalizationManager.GetTranslation("notification_text_jockeyLevel1").Replace("$x", num.ToString()).Replace("$y", (PlayerPrefs.GetInt(PlayerPrefsKeys.PlayerLevel) + 1).ToString());
-			if (num == 1)
+			int daysLeft = 7 - PlayerPrefs.GetInt(PlayerPrefsKeys.DailyRewardProgress);
+			string message = LocalizationManager.GetTranslation("notification_text_jockeyLevel1").Replace("$x", daysLeft.ToString()).Replace("$y", (PlayerPrefs.GetInt(PlayerPrefsKeys.PlayerLevel) + 1).ToString());
+			if (daysLeft == 1)
 			{
-				text = LocalizationManager.GetTranslation("notification_text_jockeyLevel2").Replace("$x", num.ToString()).Replace("$y", (PlayerPrefs.GetInt(PlayerPrefsKeys.PlayerLevel) + 1).ToString());
+				message = LocalizationManager.GetTranslation("notification_text_jockeyLevel2").Replace("$x", daysLeft.ToString()).Replace("$y", (PlayerPrefs.GetInt(PlayerPrefsKeys.PlayerLevel) + 1).ToString());
 			}
 			int id = 8;
-			if (num == 3)
+			if (daysLeft == 3)
 			{
 				id = 8;
 			}
-			else if (num == 2)
+			else if (daysLeft == 2)
 			{
 				id = 9;
 			}
-			else if (num == 1)
+			else if (daysLeft == 1)
 			{
 				id = 10;
 			}
-			string text2 = LocalizationManager.GetTranslation("common_text_gameName");
-			MGF.notifications.ScheduleNotification(text2, text, id, 86400);
+			MGF.notifications.ScheduleNotification(LocalizationManager.GetTranslation("common_text_gameName"), message, id, secondsToWait);
 			RegisterNotification();
 		}
 		EngageNotifications.ScheduleNotifications();
@@ -256,8 +255,7 @@ public class DailyRewardHandler
 
 	public static void RegisterNotification()
 	{
-		DateTime dateTime = DateTime.Now.AddSeconds(86400.0);
-		PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardNotificationFireDate, dateTime.ToString("s"));
+		PlayerPrefs.SetString(PlayerPrefsKeys.DailyRewardNotificationFireDate, DateTime.Now.AddSeconds(secondsToWait).ToString("s"));
 	}
 
 	public static bool WillFireNotification()
@@ -266,9 +264,9 @@ public class DailyRewardHandler
 		{
 			return false;
 		}
-		DateTime dateTime = DateTime.Parse(PlayerPrefs.GetString(PlayerPrefsKeys.DailyRewardNotificationFireDate));
-		TimeSpan timeSpan = dateTime - DateTime.Now;
-		if (Mathf.FloorToInt((float)timeSpan.TotalSeconds) > 0)
+		DateTime fireDate = DateTime.Parse(PlayerPrefs.GetString(PlayerPrefsKeys.DailyRewardNotificationFireDate));
+		TimeSpan timeUntilFire = fireDate - DateTime.Now;
+		if (Mathf.FloorToInt((float)timeUntilFire.TotalSeconds) > 0)
 		{
 			return true;
 		}

@@ -326,12 +326,12 @@ public class DailyRewardPopup : MonoBehaviour {
 
 	//DESCRIBES WHERE A GIVEN WORLDSPACE OBJECT IS ON THE CANVAS SPACE OVER THE CAMERA VIEW
 	public static Vector2 WorldToCanvasPosition (RectTransform canvas, Camera camera, Vector3 position) {
-		Vector2 temp = camera.WorldToViewportPoint (position);
-		temp.x *= canvas.sizeDelta.x;
-		temp.y *= canvas.sizeDelta.y;
-		temp.x -= canvas.sizeDelta.x * canvas.pivot.x;
-		temp.y -= canvas.sizeDelta.y * canvas.pivot.y;
-		return temp;
+		Vector2 canvasPosition = camera.WorldToViewportPoint (position);
+		canvasPosition.x *= canvas.sizeDelta.x;
+		canvasPosition.y *= canvas.sizeDelta.y;
+		canvasPosition.x -= canvas.sizeDelta.x * canvas.pivot.x;
+		canvasPosition.y -= canvas.sizeDelta.y * canvas.pivot.y;
+		return canvasPosition;
 	}
 
 	IEnumerator ShowFirework(float delay, int id) {

@@ -26,8 +26,7 @@ public class GameObjectMultiPool : MonoBehaviour {
             // names.
             newObject.name = selectedPrefab.name;
             newObject.SetActive(false);
-            KeyValuePair<int,GameObject> kvp = new KeyValuePair<int, GameObject>(GetObjectID(newObject), newObject);
-            pooledObjects.Add(kvp);
+            pooledObjects.Add(new KeyValuePair<int, GameObject>(GetObjectID(newObject), newObject));
             if(holderObject) {
                 newObject.transform.SetParent(holderObject.transform);
             }
@@ -62,9 +61,7 @@ public class GameObjectMultiPool : MonoBehaviour {
             i++;
         }
 
-        GameObjectPoolPropability selected = objectsToPool[propabilityNumbers[Random.Range(0, propabilityNumbers.Count)]];
-
-        return selected.gameObject;
+        return objectsToPool[propabilityNumbers[Random.Range(0, propabilityNumbers.Count)]].gameObject;
     }
 
     public GameObject GetPooledObject() {
@@ -103,8 +100,7 @@ public class GameObjectMultiPool : MonoBehaviour {
             // the prefab's own active state.
             GameObject newObject = Instantiate(selectedPrefab);
             newObject.name = selectedPrefab.name;
-            KeyValuePair<int, GameObject> kvp = new KeyValuePair<int, GameObject>(GetObjectID(newObject), newObject);
-            pooledObjects.Add(kvp);
+            pooledObjects.Add(new KeyValuePair<int, GameObject>(GetObjectID(newObject), newObject));
             // Keeps amount equal to the pool's size.
             amount++;
             if(holderObject) {

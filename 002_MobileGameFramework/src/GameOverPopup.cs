@@ -226,7 +226,7 @@ public class GameOverPopup : MonoBehaviour
 		if (isBonusLevel)
 			currentTrackID += ChallengeHandler.bonusIDOffset;
 
-		progressBar.SetProgress((float)SponsorshipHandler.GetStarsForTrack(currentTrackID) / (float)(LevelSelection.levelsPerTrack * starsPerLevel), false, 0.0f);
+		progressBar.SetProgress((float)SponsorshipHandler.GetStarsForTrack(currentTrackID) / (LevelSelection.levelsPerTrack * starsPerLevel), false, 0.0f);
 		int tempTrackID = currentTrackID;
 		if (tempTrackID >= ChallengeHandler.bonusIDOffset)
 			tempTrackID -= ChallengeHandler.bonusIDOffset;
@@ -406,37 +406,37 @@ public class GameOverPopup : MonoBehaviour
 		labelGreatJob.transform.localScale = new Vector3(0.0f, 0.0f, 0.0f);
 		RCTween.ScaleIn(labelGreatJob, 0.5f, delay, RCTween.EaseType_easeOutBack);
 
-		float coinDelay = ((float)starsToShow.Count) * 0.4f + 0.1f;
+		float coinDelay = starsToShow.Count * 0.4f + 0.1f;
 		int tempTrackStars = starsToShow.Count - 1;
 		for (int i = 0; i < starsToShow.Count; i++)
 		{
-			float d = delay + 0.4f * i + 1.5f;
+			float starDelay = delay + 0.4f * i + 1.5f;
 			starsToShow[i].SetActive(true);
 			starsToShow[i].transform.localScale = new Vector3(0.0f, 0.0f, 0.0f);
-			RCTween.ScaleIn(starsToShow[i], 0.5f, d, RCTween.EaseType_easeOutBack);
+			RCTween.ScaleIn(starsToShow[i], 0.5f, starDelay, RCTween.EaseType_easeOutBack);
 
 			if (starsToShow[i] == star1)
 			{
-				SoundManager.instance.PlaySoundWithDelay(SoundManager.snd_GetStar1, d + 0.1f);
-				StartCoroutine(GetCoinsForStarWithDelay(starsToShow[i], CoinAmounts.rewardRoundDone1Star, d + coinDelay));
-				StartCoroutine(HapticFeedbackWithDelay(d + 0.25f, MoreMountains.NiceVibrations.HapticTypes.Selection));
-				StartCoroutine(UpdateRewardBoxWithDelay(d, SponsorshipHandler.GetStarsForTrack(currentTrackID) - tempTrackStars));
+				SoundManager.instance.PlaySoundWithDelay(SoundManager.snd_GetStar1, starDelay + 0.1f);
+				StartCoroutine(GetCoinsForStarWithDelay(starsToShow[i], CoinAmounts.rewardRoundDone1Star, starDelay + coinDelay));
+				StartCoroutine(HapticFeedbackWithDelay(starDelay + 0.25f, MoreMountains.NiceVibrations.HapticTypes.Selection));
+				StartCoroutine(UpdateRewardBoxWithDelay(starDelay, SponsorshipHandler.GetStarsForTrack(currentTrackID) - tempTrackStars));
 				tempTrackStars--;
 			}
 			else if (starsToShow[i] == star2)
 			{
-				SoundManager.instance.PlaySoundWithDelay(SoundManager.snd_GetStar2, d + 0.1f);
-				StartCoroutine(GetCoinsForStarWithDelay(starsToShow[i], CoinAmounts.rewardRoundDone2Star, d + coinDelay));
-				StartCoroutine(HapticFeedbackWithDelay(d + 0.25f, MoreMountains.NiceVibrations.HapticTypes.LightImpact));
-				StartCoroutine(UpdateRewardBoxWithDelay(d, SponsorshipHandler.GetStarsForTrack(currentTrackID) - tempTrackStars));
+				SoundManager.instance.PlaySoundWithDelay(SoundManager.snd_GetStar2, starDelay + 0.1f);
+				StartCoroutine(GetCoinsForStarWithDelay(starsToShow[i], CoinAmounts.rewardRoundDone2Star, starDelay + coinDelay));
+				StartCoroutine(HapticFeedbackWithDelay(starDelay + 0.25f, MoreMountains.NiceVibrations.HapticTypes.LightImpact));
+				StartCoroutine(UpdateRewardBoxWithDelay(starDelay, SponsorshipHandler.GetStarsForTrack(currentTrackID) - tempTrackStars));
 				tempTrackStars--;
 			}
 			else if (starsToShow[i] == star3)
 			{
-				SoundManager.instance.PlaySoundWithDelay(SoundManager.snd_GetStar3, d + 0.1f);
-				StartCoroutine(GetCoinsForStarWithDelay(starsToShow[i], CoinAmounts.rewardRoundDone3Star, d + coinDelay));
-				StartCoroutine(HapticFeedbackWithDelay(d + 0.25f, MoreMountains.NiceVibrations.HapticTypes.MediumImpact));
-				StartCoroutine(UpdateRewardBoxWithDelay(d, SponsorshipHandler.GetStarsForTrack(currentTrackID) - tempTrackStars));
+				SoundManager.instance.PlaySoundWithDelay(SoundManager.snd_GetStar3, starDelay + 0.1f);
+				StartCoroutine(GetCoinsForStarWithDelay(starsToShow[i], CoinAmounts.rewardRoundDone3Star, starDelay + coinDelay));
+				StartCoroutine(HapticFeedbackWithDelay(starDelay + 0.25f, MoreMountains.NiceVibrations.HapticTypes.MediumImpact));
+				StartCoroutine(UpdateRewardBoxWithDelay(starDelay, SponsorshipHandler.GetStarsForTrack(currentTrackID) - tempTrackStars));
 				tempTrackStars--;
 			}
 		}
@@ -473,9 +473,9 @@ public class GameOverPopup : MonoBehaviour
 	private void UpdateRewardBox(int stars, bool animate = false)
 	{
 		if (animate)
-			progressBar.SetProgress((float)stars / (float)(LevelSelection.levelsPerTrack * starsPerLevel), true, 0.25f);
+			progressBar.SetProgress((float)stars / (LevelSelection.levelsPerTrack * starsPerLevel), true, 0.25f);
 		else
-			progressBar.SetProgress((float)stars / (float)(LevelSelection.levelsPerTrack * starsPerLevel), false, 0.0f);
+			progressBar.SetProgress((float)stars / (LevelSelection.levelsPerTrack * starsPerLevel), false, 0.0f);
 
 		starsText.text = stars + "/" + (LevelSelection.levelsPerTrack * starsPerLevel);
 		int tempTrackID = currentTrackID;
@@ -664,14 +664,13 @@ public class GameOverPopup : MonoBehaviour
 		SoundManager.instance.PlaySoundWithDelay(SoundManager.snd_get_purse, 0.1f);
 		SoundManager.instance.PlaySoundWithDelay(SoundManager.snd_firstcall, 0.4f);
 
-		int coins = SponsorshipHandler.GetPurseForStars(SponsorshipHandler.GetStarsForTrack(currentTrackID), currentTrackID);
-		StartCoroutine(GetCoinsWithDelay(coins, 0.75f));
+		StartCoroutine(GetCoinsWithDelay(SponsorshipHandler.GetPurseForStars(SponsorshipHandler.GetStarsForTrack(currentTrackID), currentTrackID), 0.75f));
 		StartCoroutine(SwitchToSponsorshipStateWithDelay(0.75f));
 
 		//Fade out icon
 		RCTween.FadeOut(purseOverlayIcon, 0.5f, 3.0f, "linear", 0.0f);
-		RCTweenObject sObj = new RCTweenObject(1.5f, 1.5f, 1.5f, 0.5f, 3.0f, "linear", true);
-		RCTween.ScaleTo(purseOverlayIcon, sObj);
+		RCTweenObject scaleTween = new RCTweenObject(1.5f, 1.5f, 1.5f, 0.5f, 3.0f, "linear", true);
+		RCTween.ScaleTo(purseOverlayIcon, scaleTween);
 
 		medal1.HideParticles();
 		medal2.HideParticles();
@@ -685,10 +684,10 @@ public class GameOverPopup : MonoBehaviour
 			RCTween.FadeIn(checkIcon, 0.25f, 3.5f, "linear", 1.0f);
 			SoundManager.instance.PlaySoundWithDelay(SoundManager.snd_sponsorship_info, 3.5f);
 			checkIcon.transform.localEulerAngles = new Vector3(0.0f, 0.0f, 100.0f);
-			RCTweenObject rObj = new RCTweenObject(0.0f, 0.0f, 0.0f, 0.5f, 3.5f, RCTween.EaseType_easeOutBack, true);
+			RCTweenObject rotateTween = new RCTweenObject(0.0f, 0.0f, 0.0f, 0.5f, 3.5f, RCTween.EaseType_easeOutBack, true);
 			checkIcon.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 			RCTween.ScaleIn(checkIcon, 0.5f, 3.5f, RCTween.EaseType_easeOutBack);
-			RCTween.RotateTo(checkIcon, rObj);
+			RCTween.RotateTo(checkIcon, rotateTween);
 
 			ColorTool.SetAlpha(sponsorshipOverlay, 0.0f);
 			RCTween.FadeIn(sponsorshipOverlay, 0.25f, 3.5f, "linear", 1.0f);
@@ -797,14 +796,14 @@ public class GameOverPopup : MonoBehaviour
 
 	public static Vector2 WorldToCanvasPosition(RectTransform canvas, Camera camera, Vector3 position)
 	{
-		Vector2 temp = camera.WorldToViewportPoint(position);
-		temp.x *= canvas.sizeDelta.x;
-		temp.y *= canvas.sizeDelta.y;
+		Vector2 canvasPosition = camera.WorldToViewportPoint(position);
+		canvasPosition.x *= canvas.sizeDelta.x;
+		canvasPosition.y *= canvas.sizeDelta.y;
 
-		temp.x -= canvas.sizeDelta.x * canvas.pivot.x;
-		temp.y -= canvas.sizeDelta.y * canvas.pivot.y;
+		canvasPosition.x -= canvas.sizeDelta.x * canvas.pivot.x;
+		canvasPosition.y -= canvas.sizeDelta.y * canvas.pivot.y;
 
-		return temp;
+		return canvasPosition;
 	}
 
 	private bool ArrayContainsInt(int[] array, int value)
