@@ -200,12 +200,12 @@ public class GameUI : MonoBehaviour {
         GameObject map1BackgroundODR = GameObject.Find("Map1BackgroundImageHolderODR");
         GameObject map2BackgroundODR = GameObject.Find("Map2BackgroundImageHolderODR");
         GameObject map3BackgroundODR = GameObject.Find("Map3BackgroundImageHolderODR");
-        GameObject mapBonusBackgroundLOCAL = GameObject.Find("MapBonusBackgroundImageHolderODR");
+        GameObject mapBonusBackgroundODR = GameObject.Find("MapBonusBackgroundImageHolderODR");
 
         GameObject map1BackgroundLOCAL = GameObject.Find("Map1BackgroundImageHolderLocal");
         GameObject map2BackgroundLOCAL = GameObject.Find("Map2BackgroundImageHolderLocal");
         GameObject map3BackgroundLOCAL = GameObject.Find("Map3BackgroundImageHolderLocal");
-        GameObject mapBonusBackgroundODR = GameObject.Find("MapBonusBackgroundImageHolderLocal");
+        GameObject mapBonusBackgroundLOCAL = GameObject.Find("MapBonusBackgroundImageHolderLocal");
         int backgroundLevelID = GameCore.levelID;
 
         if (isBonusRound)
@@ -235,13 +235,13 @@ public class GameUI : MonoBehaviour {
 
         if(isBonusRound)
         {
-            if (mapBonusBackgroundLOCAL != null && !useLocalSprites)
+            if (mapBonusBackgroundODR != null && !useLocalSprites)
             {
-                mapBackgroundImageHolder = mapBonusBackgroundLOCAL;
+                mapBackgroundImageHolder = mapBonusBackgroundODR;
             }
             else
             {
-                mapBackgroundImageHolder = mapBonusBackgroundODR;
+                mapBackgroundImageHolder = mapBonusBackgroundLOCAL;
             }
         }
         else if (mapNumber == 0)
@@ -290,7 +290,7 @@ public class GameUI : MonoBehaviour {
             Debug.LogError("Add 'map3BackgroundImageHolderODR' to the scene!");
         }
 
-        if (mapBonusBackgroundLOCAL == null)
+        if (mapBonusBackgroundODR == null)
         {
             Debug.LogError("Add 'mapBonusBackgroundImageHolderODR' to the scene!");
         }
@@ -649,12 +649,12 @@ public class GameUI : MonoBehaviour {
 
     public void AddCardBlur(Vector3 position, Vector3 rotation)
     {
-        Vector3 posOnCanvas = (Vector3)WorldToCanvasPosition(OverlayCanvas.GetComponent<RectTransform>(), Camera.main, position);
+        Vector3 posOnCanvas = WorldToCanvasPosition(OverlayCanvas.GetComponent<RectTransform>(), Camera.main, position);
         posOnCanvas = position;
 
-        GameObject go = Instantiate(CardBlurPrefab, posOnCanvas, Quaternion.identity, OverlayCanvas.transform) as GameObject;
-        go.GetComponent<RectTransform>().localPosition = posOnCanvas;
-        go.transform.localEulerAngles = rotation;
+        GameObject cardBlurGO = Instantiate(CardBlurPrefab, posOnCanvas, Quaternion.identity, OverlayCanvas.transform);
+        cardBlurGO.GetComponent<RectTransform>().localPosition = posOnCanvas;
+        cardBlurGO.transform.localEulerAngles = rotation;
     }
 
     public void AddCoins(int amount, float extraDelay = 0.0f)
@@ -670,15 +670,15 @@ public class GameUI : MonoBehaviour {
     public void ShowGetCoinsLabel(int amount, Vector3 position, bool fromRemainingStackCards = false)
     {
         SoundManager.instance.PlaySound(SoundManager.snd_coins);
-        Vector3 posOnCanvas = (Vector3)WorldToCanvasPosition(OverlayCanvas.GetComponent<RectTransform>(), Camera.main, position);
+        Vector3 posOnCanvas = WorldToCanvasPosition(OverlayCanvas.GetComponent<RectTransform>(), Camera.main, position);
         posOnCanvas = position;
 
         for (int h = 0; h < 10; h++)
         {
             if (!fromRemainingStackCards)
             {
-                GameObject go = Instantiate(CoinPrefab, posOnCanvas, Quaternion.identity, OverlayCanvas.transform) as GameObject;
-                go.GetComponent<RectTransform>().localPosition = posOnCanvas;
+                GameObject coinGO = Instantiate(CoinPrefab, posOnCanvas, Quaternion.identity, OverlayCanvas.transform);
+                coinGO.GetComponent<RectTransform>().localPosition = posOnCanvas;
             }
             else
             {
@@ -686,16 +686,16 @@ public class GameUI : MonoBehaviour {
             }
         }
 
-        GameObject rewindGO = Instantiate(AddCoinsLabelPrefab, posOnCanvas, Quaternion.identity, OverlayCanvas.transform) as GameObject;
-        rewindGO.GetComponent<RectTransform>().localPosition = posOnCanvas;
-        rewindGO.GetComponent<AddCoinsLabel>().coinsAmount = amount;
+        GameObject coinsLabelGO = Instantiate(AddCoinsLabelPrefab, posOnCanvas, Quaternion.identity, OverlayCanvas.transform);
+        coinsLabelGO.GetComponent<RectTransform>().localPosition = posOnCanvas;
+        coinsLabelGO.GetComponent<AddCoinsLabel>().coinsAmount = amount;
 
     }
 
     IEnumerator CreateCoinWithDelay(float delay, Vector3 startPos)
     {
         yield return new WaitForSeconds(delay);
-        GameObject coinGO = Instantiate(CoinPrefab, startPos, Quaternion.identity, OverlayCanvas.transform) as GameObject;
+        GameObject coinGO = Instantiate(CoinPrefab, startPos, Quaternion.identity, OverlayCanvas.transform);
         coinGO.GetComponent<RectTransform>().localPosition = startPos;
         coinGO.GetComponent<UICoin>().spread = 0f;
         coinGO.GetComponent<UICoin>().endDelay = 0f;
@@ -707,8 +707,8 @@ public class GameUI : MonoBehaviour {
 
         LevelBuilder levelBuilder = gameCore.gameObject.GetComponent<LevelBuilder>();
 
-        Vector3 temp = levelBuilder.stockTransform.position;
-        Vector3 inWorldPos = new Vector3(temp.x + LevelBuilder.stockCardsOffset * gameCore.stock.Count, temp.y, 0f);
+        Vector3 stockPosition = levelBuilder.stockTransform.position;
+        Vector3 inWorldPos = new Vector3(stockPosition.x + LevelBuilder.stockCardsOffset * gameCore.stock.Count, stockPosition.y, 0f);
 
         Vector2 posOnCanvas = WorldToCanvasPosition(GetComponent<RectTransform>(), Camera.main, inWorldPos);
         posOnCanvas.y = remainingExtraStockCardText.GetComponent<RectTransform>().anchoredPosition.y;
@@ -767,8 +767,8 @@ public class GameUI : MonoBehaviour {
 
         for (int h = 0; h < 10; h++)
         {
-            GameObject go = Instantiate(CoinPrefab, startPos, Quaternion.identity, OverlayCanvas.transform) as GameObject;
-            go.GetComponent<RectTransform>().localPosition = startPos;
+            GameObject coinGO = Instantiate(CoinPrefab, startPos, Quaternion.identity, OverlayCanvas.transform);
+            coinGO.GetComponent<RectTransform>().localPosition = startPos;
         }
     }
 
@@ -1057,8 +1057,8 @@ public class GameUI : MonoBehaviour {
         {
             LevelBuilder levelBuilder = gameCore.gameObject.GetComponent<LevelBuilder>();
 
-            Vector3 temp = levelBuilder.stockTransform.position;
-            Vector3 inWorldPos = new Vector3(temp.x + LevelBuilder.stockCardsOffset * gameCore.stock.Count, temp.y, 0f);
+            Vector3 stockPosition = levelBuilder.stockTransform.position;
+            Vector3 inWorldPos = new Vector3(stockPosition.x + LevelBuilder.stockCardsOffset * gameCore.stock.Count, stockPosition.y, 0f);
 
             Vector2 posOnCanvas = WorldToCanvasPosition(GetComponent<RectTransform>(), Camera.main, inWorldPos);
             posOnCanvas.y = stockCardCounter.GetComponent<RectTransform>().anchoredPosition.y;
@@ -1072,21 +1072,21 @@ public class GameUI : MonoBehaviour {
     {
         //Vector position (percentage from 0 to 1) considering camera size.
         //For example (0,0) is lower left, middle is (0.5,0.5)
-        Vector2 temp = camera.WorldToViewportPoint(position);
+        Vector2 canvasPosition = camera.WorldToViewportPoint(position);
 
         //Calculate position considering our percentage, using our canvas size
         //So if canvas size is (1100,500), and percentage is (0.5,0.5), current value will be (550,250)
-        temp.x *= canvas.sizeDelta.x;
-        temp.y *= canvas.sizeDelta.y;
+        canvasPosition.x *= canvas.sizeDelta.x;
+        canvasPosition.y *= canvas.sizeDelta.y;
 
         //The result is ready, but, this result is correct if canvas recttransform pivot is 0,0 - left lower corner.
         //But in reality its middle (0.5,0.5) by default, if you put 0,0 there, you will see 0,0 result in the middle of the screen, 
         //because pivot is involved. 
         //So we need to calculate the new position considering current pivot.
-        temp.x -= canvas.sizeDelta.x * canvas.pivot.x;
-        temp.y -= canvas.sizeDelta.y * canvas.pivot.y;
+        canvasPosition.x -= canvas.sizeDelta.x * canvas.pivot.x;
+        canvasPosition.y -= canvas.sizeDelta.y * canvas.pivot.y;
 
-        return temp;
+        return canvasPosition;
     }
 
     public void UpdateCoins()
@@ -1465,9 +1465,9 @@ public class GameUI : MonoBehaviour {
 
     public void ShowTutorialStack()
     {
-        Vector2 tempPos = stockCardCounter.GetComponent<RectTransform>().anchoredPosition;
-        tempPos.y = tutorialArrowStack.GetComponent<RectTransform>().anchoredPosition.y;
-        tutorialArrowStack.GetComponent<RectTransform>().anchoredPosition = tempPos;
+        Vector2 arrowPosition = stockCardCounter.GetComponent<RectTransform>().anchoredPosition;
+        arrowPosition.y = tutorialArrowStack.GetComponent<RectTransform>().anchoredPosition.y;
+        tutorialArrowStack.GetComponent<RectTransform>().anchoredPosition = arrowPosition;
         tutorialArrowStack.SetActive(true);
         ShowTutorialInfoBanner(tutorialTexts[2]);
         RCTween.FadeIn(tutorialArrowStack, 0.25f, 0f, "linear", 1f);
@@ -1542,7 +1542,7 @@ public class GameUI : MonoBehaviour {
     {
         yield return new WaitForSeconds(delay);
 
-        ShowGetSilverHorseshoe(8, (Vector3)WorldToCanvasPosition(GameObject.Find("GameUICanvas_Overlay").GetComponent<RectTransform>(), Camera.main, Vector3.zero), 1f, false);
+        ShowGetSilverHorseshoe(8, WorldToCanvasPosition(GameObject.Find("GameUICanvas_Overlay").GetComponent<RectTransform>(), Camera.main, Vector3.zero), 1f, false);
     }
 
     public void ShowTutorialRewind()
@@ -1759,7 +1759,7 @@ public class GameUI : MonoBehaviour {
 
     public void ShowGetSilverHorseshoe(int amount, Vector3 position, float spread = 0f, bool playSound = true)
     {
-        Vector3 posOnCanvas = (Vector3)WorldToCanvasPosition(OverlayCanvas.GetComponent<RectTransform>(), Camera.main, position);
+        Vector3 posOnCanvas = WorldToCanvasPosition(OverlayCanvas.GetComponent<RectTransform>(), Camera.main, position);
         posOnCanvas = position;
 
         for (int h = 0; h < amount; h++)
@@ -1770,7 +1770,7 @@ public class GameUI : MonoBehaviour {
 
     public void ShowGetGoldenHorseshoe(int amount, Vector3 position, float spread = 0f)
     {
-        Vector3 posOnCanvas = (Vector3)WorldToCanvasPosition(OverlayCanvas.GetComponent<RectTransform>(), Camera.main, position);
+        Vector3 posOnCanvas = WorldToCanvasPosition(OverlayCanvas.GetComponent<RectTransform>(), Camera.main, position);
         posOnCanvas = position;
 
         for (int h = 0; h < amount; h++)
@@ -1781,7 +1781,7 @@ public class GameUI : MonoBehaviour {
 
     public void ShowGetSprint(int amount, Vector3 position, float spread = 0f)
     {
-        Vector3 posOnCanvas = (Vector3)WorldToCanvasPosition(OverlayCanvas.GetComponent<RectTransform>(), Camera.main, position);
+        Vector3 posOnCanvas = WorldToCanvasPosition(OverlayCanvas.GetComponent<RectTransform>(), Camera.main, position);
         posOnCanvas = position;
 
         for (int h = 0; h < amount; h++)
@@ -1793,32 +1793,32 @@ public class GameUI : MonoBehaviour {
     IEnumerator CreateSilverHorseshoeWithDelay(float delay, Vector3 startPos, float spread = 0f, bool playSound = true)
     {
         yield return new WaitForSeconds(delay);
-        GameObject coinGO = Instantiate(HorseshoeSilverPrefab, startPos, Quaternion.identity, OverlayCanvas.transform) as GameObject;
-        coinGO.GetComponent<RectTransform>().localPosition = startPos;
-        coinGO.GetComponent<UIHorseshoeGame>().spread = spread;
-        coinGO.GetComponent<UIHorseshoeGame>().endDelay = 0.25f;
-        coinGO.GetComponent<UIHorseshoeGame>().targetPosGOName = "HorseshoeTargetPosition";
-        coinGO.GetComponent<UIHorseshoeGame>().playClankSound = playSound;
-        coinGO.transform.localScale = new Vector3(0f, 0f, 0f);
-        RCTween.ScaleIn(coinGO, 0.25f, 0f, RCTween.EaseType_easeOutQuad);
+        GameObject horseshoeGO = Instantiate(HorseshoeSilverPrefab, startPos, Quaternion.identity, OverlayCanvas.transform);
+        horseshoeGO.GetComponent<RectTransform>().localPosition = startPos;
+        horseshoeGO.GetComponent<UIHorseshoeGame>().spread = spread;
+        horseshoeGO.GetComponent<UIHorseshoeGame>().endDelay = 0.25f;
+        horseshoeGO.GetComponent<UIHorseshoeGame>().targetPosGOName = "HorseshoeTargetPosition";
+        horseshoeGO.GetComponent<UIHorseshoeGame>().playClankSound = playSound;
+        horseshoeGO.transform.localScale = new Vector3(0f, 0f, 0f);
+        RCTween.ScaleIn(horseshoeGO, 0.25f, 0f, RCTween.EaseType_easeOutQuad);
     }
 
     IEnumerator CreateGoldenHorseshoeWithDelay(float delay, Vector3 startPos, float spread = 0f)
     {
         yield return new WaitForSeconds(delay);
-        GameObject wildcard = Instantiate(HorseshoeGoldPrefab, startPos, Quaternion.identity, OverlayCanvas.transform) as GameObject;
-        wildcard.GetComponent<RectTransform>().localPosition = startPos;
-        wildcard.GetComponent<UIHorseshoeGame>().spread = spread;
-        wildcard.GetComponent<UIHorseshoeGame>().endDelay = 0.25f;
-        wildcard.GetComponent<UIHorseshoeGame>().targetPosGOName = "HorseshoeTargetPositionGold";
-        wildcard.transform.localScale = new Vector3(0f, 0f, 0f);
-        RCTween.ScaleIn(wildcard, 0.25f, 0f, RCTween.EaseType_easeOutQuad);
+        GameObject horseshoeGO = Instantiate(HorseshoeGoldPrefab, startPos, Quaternion.identity, OverlayCanvas.transform);
+        horseshoeGO.GetComponent<RectTransform>().localPosition = startPos;
+        horseshoeGO.GetComponent<UIHorseshoeGame>().spread = spread;
+        horseshoeGO.GetComponent<UIHorseshoeGame>().endDelay = 0.25f;
+        horseshoeGO.GetComponent<UIHorseshoeGame>().targetPosGOName = "HorseshoeTargetPositionGold";
+        horseshoeGO.transform.localScale = new Vector3(0f, 0f, 0f);
+        RCTween.ScaleIn(horseshoeGO, 0.25f, 0f, RCTween.EaseType_easeOutQuad);
     }
 
     IEnumerator CreateSprintWithDelay(float delay, Vector3 startPos, float spread = 0f)
     {
         yield return new WaitForSeconds(delay);
-        GameObject sprint = Instantiate(SprintPrefab, startPos, Quaternion.identity, OverlayCanvas.transform) as GameObject;
+        GameObject sprint = Instantiate(SprintPrefab, startPos, Quaternion.identity, OverlayCanvas.transform);
         sprint.GetComponent<RectTransform>().localPosition = startPos;
         sprint.GetComponent<UIHorseshoeGame>().spread = spread;
         sprint.GetComponent<UIHorseshoeGame>().endDelay = 0.25f;

@@ -206,8 +206,7 @@ public class LevelBuilder : MonoBehaviour
         Quaternion rotationQuaternion = Quaternion.identity;
         rotationQuaternion.eulerAngles = rotation;
         GameObject cardGameObject = Instantiate(cardPrefab, position, rotationQuaternion, this.transform.parent);
-        Card card = cardGameObject.GetComponent<Card>();
-        return card;
+        return cardGameObject.GetComponent<Card>();
     }
 
 }

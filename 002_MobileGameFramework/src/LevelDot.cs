@@ -105,27 +105,27 @@ public class LevelDot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 
         currentTrackID = (ID - 1) / LevelSelection.levelsPerTrack;
 
-        GameObject l = null;
+        GameObject levelPrefab = null;
         if (isBonusLevel)
         {
-            l = levelPrefabs.bonusPrefabs[ID - ChallengeHandler.bonusIDOffset - 1];
+            levelPrefab = levelPrefabs.bonusPrefabs[ID - ChallengeHandler.bonusIDOffset - 1];
         }
         else
         {
-            l = levelPrefabs.prefabs[ID - 1];
+            levelPrefab = levelPrefabs.prefabs[ID - 1];
         }
         
         if (containsCoinCard == false)
         {
-            containsCoinCard = l.GetComponent<LevelConfiguration>().containsGoldCard;
+            containsCoinCard = levelPrefab.GetComponent<LevelConfiguration>().containsGoldCard;
         }
         if (containsWildCard == false)
         {
-            containsWildCard = l.GetComponent<LevelConfiguration>().containsWildCard;
+            containsWildCard = levelPrefab.GetComponent<LevelConfiguration>().containsWildCard;
         }
         if (containsSprintCard == false)
         {
-            containsSprintCard = l.GetComponent<LevelConfiguration>().containsSprintCard;
+            containsSprintCard = levelPrefab.GetComponent<LevelConfiguration>().containsSprintCard;
         }
 
         if ((containsCoinCard && containsWildCard) || (containsCoinCard && containsSprintCard) || (containsWildCard && containsSprintCard))
@@ -393,33 +393,33 @@ public class LevelDot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
     {
         GetComponent<Button>().enabled = true;
         bubble.GetComponent<Button>().enabled = true;
-        Sprite s = null;
+        Sprite unlockedSprite = null;
 
         if (currType == Type.Standard)
         {
             if ((currentTrackID % 2) != 0)
             {
-                s = dotBasic1_Sprite;
+                unlockedSprite = dotBasic1_Sprite;
             }
             else
             {
-                s = dotBasic2_Sprite;
+                unlockedSprite = dotBasic2_Sprite;
             }
         }
         else if (currType == Type.Final)
         {
             if ((currentTrackID % 2) != 0)
             {
-                s = dotFinal1_Sprite;
+                unlockedSprite = dotFinal1_Sprite;
             }
             else
             {
-                s = dotFinal2_Sprite;
+                unlockedSprite = dotFinal2_Sprite;
             }
         }
 
         currentBackgroundGO = dotBasic;
-        dotBasic.GetComponent<Image>().sprite = s;
+        dotBasic.GetComponent<Image>().sprite = unlockedSprite;
         dotBasic.SetActive(true);
 
         dotBasic.transform.localScale = new Vector3(0, 0, 0);
@@ -449,16 +449,16 @@ public class LevelDot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
             }
         }
 
-        bool g = false;
+        bool isRateBoxLevel = false;
         for (int i = 11; i < LevelSelection.levelAmount; i += 9)
         {
             if (i == ID)
             {
-                g = true;
+                isRateBoxLevel = true;
             }
         }
 
-        if (g && RateBox.Instance.IsIOSReviewAvailable())
+        if (isRateBoxLevel && RateBox.Instance.IsIOSReviewAvailable())
             StartCoroutine(ShowRateBoxWithDelay(1));
     }
 
@@ -607,8 +607,7 @@ public class LevelDot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
     {
         yield return new WaitForSeconds(delay);
 
-        Vector3 targetPosition = position;
-        levelSelection.ShowGetTrophies(amount, targetPosition, false);
+        levelSelection.ShowGetTrophies(amount, position, false);
     }
 
     public void ShowTutorialArrowChallenge()

@@ -37,13 +37,13 @@ public class LevelEditor : MonoBehaviour
         GameObject[] allGameObjects = FindObjectsOfType<GameObject>();
         allSelectedLevels = new List<string>();
 
-        foreach (GameObject gameObject in allGameObjects)
+        foreach (GameObject sceneObject in allGameObjects)
         {
-            if (gameObject.name.Contains("Level") || gameObject.name.Contains("BonusLevel"))
+            if (sceneObject.name.Contains("Level") || sceneObject.name.Contains("BonusLevel"))
             {
-                if (!gameObject.name.Contains("Card") && !gameObject.name.Contains("LevelPrefabs"))
+                if (!sceneObject.name.Contains("Card") && !sceneObject.name.Contains("LevelPrefabs"))
                 {
-                    allSelectedLevels.Add(gameObject.name);
+                    allSelectedLevels.Add(sceneObject.name);
                 }
             }
         }
