@@ -171,8 +171,7 @@ public class LevelSelection : MonoBehaviour
 
         public static string GetTrackName(int id)
 		{
-			string name = I2.Loc.LocalizationManager.GetTranslation("trackName" + (id+1));
-			return name;
+			return I2.Loc.LocalizationManager.GetTranslation("trackName" + (id+1));
 		}
 
 		private void Awake()
@@ -732,7 +731,7 @@ public class LevelSelection : MonoBehaviour
 
 			mb.ShowStarProgressAnimation(oldStarAmount, delay);
 
-			if(UserData.starsInModules[mb.ID] == 3 && currentMapPartID < ChallengeHandler.bonusIDOffset){
+			if(UserData.starsInModules[mb.ID] == SponsorshipHandler.starsPerLevel && currentMapPartID < ChallengeHandler.bonusIDOffset){
 				mb.ShowChallengeUnlockAnimation(delay + 2.5f);
 			}
 
@@ -781,9 +780,7 @@ public class LevelSelection : MonoBehaviour
 			}
 
 			if(showUnlockAnimationForID != -1 && showUnlockAnimationForID != LevelSelection.levelsPerTrack*LevelSelection.tracksPerMapPart*(currentMapPartID+1)+1){
-				LevelDot dot;
-				dot = GetLevelDotByID(UserData.currActiveModule);
-				StartCoroutine(UnlockNewDotWithDelay(dot, delay + 2));
+				StartCoroutine(UnlockNewDotWithDelay(GetLevelDotByID(UserData.currActiveModule), delay + 2));
 			}
 		}
 
@@ -1117,11 +1114,11 @@ public class LevelSelection : MonoBehaviour
 			if(isBonusMap){
 
 				string bonusTrack = I2.Loc.LocalizationManager.GetTranslation("map_text_bonusTrack");
-				trackNameHolder.SetData(GetTrackName(trackId), bonusTrack + " " + ((trackId + 1)), SponsorshipHandler.GetStarsForTrack(trackId+ChallengeHandler.bonusIDOffset) + "/" + (LevelSelection.levelsPerTrack*3), SponsorshipHandler.IsTrackCompleted(trackId+ChallengeHandler.bonusIDOffset));
+				trackNameHolder.SetData(GetTrackName(trackId), bonusTrack + " " + ((trackId + 1)), SponsorshipHandler.GetStarsForTrack(trackId+ChallengeHandler.bonusIDOffset) + "/" + (LevelSelection.levelsPerTrack*SponsorshipHandler.starsPerLevel), SponsorshipHandler.IsTrackCompleted(trackId+ChallengeHandler.bonusIDOffset));
 			}else{
 
 				string track = I2.Loc.LocalizationManager.GetTranslation("map_text_track");
-				trackNameHolder.SetData(GetTrackName(trackId), track +" " + ((trackId + 1)), SponsorshipHandler.GetStarsForTrack(trackId) + "/" + (LevelSelection.levelsPerTrack*3), SponsorshipHandler.IsTrackCompleted(trackId));
+				trackNameHolder.SetData(GetTrackName(trackId), track +" " + ((trackId + 1)), SponsorshipHandler.GetStarsForTrack(trackId) + "/" + (LevelSelection.levelsPerTrack*SponsorshipHandler.starsPerLevel), SponsorshipHandler.IsTrackCompleted(trackId));
 			}
 		}
 
@@ -1548,36 +1545,36 @@ public class LevelSelection : MonoBehaviour
 			if (playSound)
 				SoundManager.instance.PlaySound(SoundManager.snd_coins);
 
-			Vector3 pos2 = (Vector3)WorldToCanvasPosition(uiCanvas.GetComponent<RectTransform>(), Camera.main, position);
-			pos2 = position;
+			Vector3 spawnPos = WorldToCanvasPosition(uiCanvas.GetComponent<RectTransform>(), Camera.main, position);
+			spawnPos = position;
 			
 			for(int i = 0; i < 10; i++)
 			{
-				GameObject coinGO = Instantiate(coinPrefab, pos2, Quaternion.identity, uiCanvas.transform) as GameObject;
-				coinGO.GetComponent<RectTransform>().localPosition = pos2;
+				GameObject coinGO = Instantiate(coinPrefab, spawnPos, Quaternion.identity, uiCanvas.transform);
+				coinGO.GetComponent<RectTransform>().localPosition = spawnPos;
 			}
 
-            GameObject popupGO = Instantiate(addCoinsLabelPrefab, pos2, Quaternion.identity, uiCanvas.transform) as GameObject;
-			popupGO.GetComponent<RectTransform>().localPosition = pos2;
+            GameObject popupGO = Instantiate(addCoinsLabelPrefab, spawnPos, Quaternion.identity, uiCanvas.transform);
+			popupGO.GetComponent<RectTransform>().localPosition = spawnPos;
             popupGO.GetComponent<AddCoinsLabel>().coinsAmount = amount;
         }
 
 public static Vector2 WorldToCanvasPosition(RectTransform canvas, Camera camera, Vector3 position) {
     //Vector position (percentage from 0 to 1) considering camera size.
     //For example (0,0) is lower left, middle is (0.5,0.5)
-    Vector2 temp = (Vector2)camera.WorldToViewportPoint(position);
+    Vector2 canvasPosition = camera.WorldToViewportPoint(position);
 
     //Calculate position considering our percentage, using our canvas size
     //So if canvas size is (1100,500), and percentage is (0.5,0.5), current value will be (550,250)
-    temp.x *= canvas.sizeDelta.x;
-    temp.y *= canvas.sizeDelta.y;
+    canvasPosition.x *= canvas.sizeDelta.x;
+    canvasPosition.y *= canvas.sizeDelta.y;
 
     //The result is ready, but, this result is correct if canvas recttransform pivot is 0,0 - left lower corner.
     //If the pivot is different, the result is shifted by the pivot offset.
-    temp.x -= canvas.sizeDelta.x * canvas.pivot.x;
-    temp.y -= canvas.sizeDelta.y * canvas.pivot.y;
+    canvasPosition.x -= canvas.sizeDelta.x * canvas.pivot.x;
+    canvasPosition.y -= canvas.sizeDelta.y * canvas.pivot.y;
 
-    return temp;
+    return canvasPosition;
 }
 
         public void AddCoins(int amount) {
@@ -1609,7 +1606,7 @@ public static Vector2 WorldToCanvasPosition(RectTransform canvas, Camera camera,
             yield return new WaitForSeconds(delay);
 
             Vector3 startPos = new Vector3(0, 0, 0);
-            GameObject coinGO = Instantiate(coinPrefab, startPos, Quaternion.identity, itemIconCanvas.transform) as GameObject;
+            GameObject coinGO = Instantiate(coinPrefab, startPos, Quaternion.identity, itemIconCanvas.transform);
 			Vector2 transformedPos = WorldToCanvasPosition(itemIconCanvas.GetComponent<RectTransform>(), Camera.main, position);
             startPos.x = transformedPos.x + UnityEngine.Random.Range(-100f, 100f);
             startPos.y = transformedPos.y + UnityEngine.Random.Range(-40f, 40f);
@@ -1622,14 +1619,14 @@ public static Vector2 WorldToCanvasPosition(RectTransform canvas, Camera camera,
 		public void ShowGetTrophies(int amount, Vector3 position, bool playSound = true)
         {
 			position.x += Mathf.Abs(contentHolderStartPosX) - Mathf.Abs(mapPartContent.transform.position.x);
-            Vector3 pos2 = (Vector3)WorldToCanvasPosition(uiCanvas.GetComponent<RectTransform>(), Camera.main, position);
+            Vector3 canvasPos = WorldToCanvasPosition(uiCanvas.GetComponent<RectTransform>(), Camera.main, position);
 
 
             for (int i = 0; i < amount; i++)
             {
                 
-                GameObject coinGO = Instantiate(trophyPrefab, pos2, Quaternion.identity, uiCanvas.transform) as GameObject;
-                coinGO.GetComponent<RectTransform>().localPosition = pos2;
+                GameObject trophyGO = Instantiate(trophyPrefab, canvasPos, Quaternion.identity, uiCanvas.transform);
+                trophyGO.GetComponent<RectTransform>().localPosition = canvasPos;
             }
 
             StartCoroutine(CheckForChallengeAchievements());

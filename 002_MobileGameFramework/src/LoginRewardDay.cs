@@ -117,9 +117,9 @@ public class LoginRewardDay : MonoBehaviour
         }
         ColorTool.SetAlpha(dayFrameClaimed, 0f);
         RCTween.FadeIn(dayFrameClaimed, 0.5f, 0f, "linear", 1f);
-        GameObject gameObject = dayFrameClaimed.transform.Find("Checkmark").gameObject;
-        gameObject.transform.localScale = new Vector3(2f, 2f, 2f);
-        RCTween.ScaleIn(gameObject, 0.3f, 0.2f, RCTween.EaseType_linear);
+        GameObject checkmark = dayFrameClaimed.transform.Find("Checkmark").gameObject;
+        checkmark.transform.localScale = new Vector3(2f, 2f, 2f);
+        RCTween.ScaleIn(checkmark, 0.3f, 0.2f, RCTween.EaseType_linear);
         StartCoroutine(DeactivateBasicAndClaimableStateWithDelay(0.27f));
     }
 

@@ -48,8 +48,8 @@ namespace MobileGameFramework
             if (platform != IOS)
             {
                 //Etwas umständlich, abe die Funktion im Editor schlägt fehl...
-                var pos = (Screen.width * Screen.width) + (Screen.height * Screen.height);
-                var diagonal = Mathf.Sqrt(pos) / Screen.dpi;
+                var squaredDiagonal = (Screen.width * Screen.width) + (Screen.height * Screen.height);
+                var diagonal = Mathf.Sqrt(squaredDiagonal) / Screen.dpi;
                 if (diagonal >= 6)
                 {
                     device = TABLET;

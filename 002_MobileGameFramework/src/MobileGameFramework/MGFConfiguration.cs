@@ -126,7 +126,7 @@ namespace MobileGameFramework
 		
 		void InitAds()
 		{
-			GetComponent<AdConfiguration>().facebookAdsHelperGO = Instantiate(GetComponent<AdConfiguration>().facebookAdsHelper) as GameObject;
+			GetComponent<AdConfiguration>().facebookAdsHelperGO = Instantiate(GetComponent<AdConfiguration>().facebookAdsHelper);
             MGF.ads.Init(GetComponent<AdConfiguration>());
         }
 

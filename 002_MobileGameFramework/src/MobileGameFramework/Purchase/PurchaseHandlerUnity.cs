@@ -542,15 +542,15 @@ namespace MobileGameFramework.Purchase {
 			int prePurchaseHistoryLenght = 0;
 			double prePurchaseHistoryCosts = 0; 
 			string[] prePurchaseHistoryIDs = PlayerPrefs.GetString(PlayerPrefsKeys.PurchaseHistoryID).Split(';');
-			foreach(string i in prePurchaseHistoryIDs){
-				if(i != string.Empty){
+			foreach(string purchaseID in prePurchaseHistoryIDs){
+				if(purchaseID != string.Empty){
 					prePurchaseHistoryLenght++;
 				}
 			}
 			string[] prePurchaseHistoryCostsTemp = PlayerPrefs.GetString(PlayerPrefsKeys.PurchaseHistoryCosts).Split(';');
-			foreach(string i in prePurchaseHistoryCostsTemp){
-				if(i != string.Empty){
-					prePurchaseHistoryCosts += double.Parse(i);
+			foreach(string cost in prePurchaseHistoryCostsTemp){
+				if(cost != string.Empty){
+					prePurchaseHistoryCosts += double.Parse(cost);
 				}
 			}
 			Dictionary<string,string> itemDict = new Dictionary<string, string>();
