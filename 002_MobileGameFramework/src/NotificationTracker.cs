@@ -260,23 +260,23 @@ public class NotificationTracker : MonoBehaviour
 
         // Keys are collected first because removing from the dictionary while enumerating it would
         // throw.
-        List<int> tempList = new List<int>();
+        List<int> expiredIDs = new List<int>();
         foreach (KeyValuePair<int, DateTime> entry in notificationTriggerDates) {
             TimeSpan deltaTime = entry.Value - DateTime.Now;
             int timeInSeconds = Mathf.FloorToInt((float)deltaTime.TotalSeconds);
             if(timeInSeconds <= 0) {
-                tempList.Add(entry.Key);
+                expiredIDs.Add(entry.Key);
             }
         }
 
-        foreach(int index in tempList) {
-            notificationTriggerDates.Remove(index);
+        foreach(int expiredID in expiredIDs) {
+            notificationTriggerDates.Remove(expiredID);
             // Each expired id is also cancelled with the notification plugin. The dictionary is
             // saved afterwards even when nothing was removed.
-            NotificationManager.Cancel(index);
+            NotificationManager.Cancel(expiredID);
         }
 
-        tempList.Clear();
+        expiredIDs.Clear();
         SaveData();
     }
 

@@ -217,15 +217,15 @@ public class PackPopup : MonoBehaviour
     
     public static Vector2 WorldToCanvasPosition(RectTransform canvas, Camera camera, Vector3 position)
     {
-    Vector2 temp = camera.WorldToViewportPoint(position);
+    Vector2 canvasPosition = camera.WorldToViewportPoint(position);
 
-    temp.x*=canvas.sizeDelta.x;
-    temp.y*=canvas.sizeDelta.y;
+    canvasPosition.x*=canvas.sizeDelta.x;
+    canvasPosition.y*=canvas.sizeDelta.y;
 
-    temp.x-=canvas.sizeDelta.x*canvas.pivot.x;
-    temp.y-=canvas.sizeDelta.y*canvas.pivot.y;
+    canvasPosition.x-=canvas.sizeDelta.x*canvas.pivot.x;
+    canvasPosition.y-=canvas.sizeDelta.y*canvas.pivot.y;
 
-    return temp;
+    return canvasPosition;
 }
 
 }

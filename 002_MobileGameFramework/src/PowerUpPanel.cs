@@ -44,7 +44,7 @@ public class PowerUpPanel : MonoBehaviour
 		closeTabArea.Callback = new System.Action( CloseAreaTouched );
 
 		// Captured once, so OnDisable can put the holder back after a slide-in tween is cut short.
-		startPosRefillHolder = (Vector3)refillHolder.GetComponent<RectTransform>().anchoredPosition;
+		startPosRefillHolder = refillHolder.GetComponent<RectTransform>().anchoredPosition;
 	}
 
 	private void OnDisable()
@@ -53,7 +53,7 @@ public class PowerUpPanel : MonoBehaviour
 		
 		// The position is restored only when both captured coordinates are nonzero.
 		if(startPosRefillHolder.x != 0 && startPosRefillHolder.y != 0)
-			refillHolder.GetComponent<RectTransform>().anchoredPosition = (Vector2)startPosRefillHolder;
+			refillHolder.GetComponent<RectTransform>().anchoredPosition = startPosRefillHolder;
 	}
 
 	public void Show( bool isTutorial = false )
@@ -154,9 +154,9 @@ public class PowerUpPanel : MonoBehaviour
 				refillHolder.SetActive(true);
 				refillPriceText.text = string.Format("{0:n0}", GetRefillPrice());
 				
-				RCTweenObject rctobject = new RCTweenObject(refillHolder.transform.position.x + 5, refillHolder.transform.position.y, refillHolder.transform.position.z, 0.25f, 0, RCTween.EaseType_easeOutQuad);
+				RCTweenObject slideIn = new RCTweenObject(refillHolder.transform.position.x + 5, refillHolder.transform.position.y, refillHolder.transform.position.z, 0.25f, 0, RCTween.EaseType_easeOutQuad);
 			
-				RCTween.MoveFrom(refillHolder, rctobject);
+				RCTween.MoveFrom(refillHolder, slideIn);
 			}
 		}
 		else

@@ -135,9 +135,9 @@ public class RefillPopup : MonoBehaviour
 
         // Slot indices start at 2, so horseshoes[0] shows slot 2 and horseshoes[7] shows slot 9.
         int index = 2;
-        foreach (RefillHorseshoe horse in horseshoes)
+        foreach (RefillHorseshoe horseshoe in horseshoes)
         {
-            horse.Init(UserData.GetNumberOfHorseShoes(index) == 0 ? false : true);
+            horseshoe.Init(UserData.GetNumberOfHorseShoes(index) == 0 ? false : true);
             index++;
         }
 
@@ -145,12 +145,12 @@ public class RefillPopup : MonoBehaviour
 
         refillPriceText.text = string.Format("{0:n0}", GetRefillPrice());
 
-        bool activateArrow = false;
+        bool hasEmptySlot = false;
         for (int i = 0; i < 8; i++)
         {
             if (UserData.GetNumberOfHorseShoes(i + 2) == 0)
             {
-                activateArrow = true;
+                hasEmptySlot = true;
             }
         }
         // The hint arrow appears only the first time the pop-up is ever shown. The flag is saved
@@ -160,7 +160,7 @@ public class RefillPopup : MonoBehaviour
 
         // When no slot is empty there is nothing to buy, so the price and video button are
         // replaced by the full-stock layout without animation.
-        if (!activateArrow) {
+        if (!hasEmptySlot) {
             ShowFullState(false);
         }
     }
@@ -204,8 +204,8 @@ public class RefillPopup : MonoBehaviour
         videoButton.gameObject.SetActive(false);
         if (showAnimation)
         {
-            RCTweenObject tweenObj = new RCTweenObject(0, 25, 0, 0.45F, 0, RCTween.EaseType_easeOutQuad, true);
-            RCTween.MoveTo(horseshoeHolder, tweenObj);
+            RCTweenObject slideDown = new RCTweenObject(0, 25, 0, 0.45F, 0, RCTween.EaseType_easeOutQuad, true);
+            RCTween.MoveTo(horseshoeHolder, slideDown);
         }
         else
         {
@@ -220,7 +220,7 @@ public class RefillPopup : MonoBehaviour
     void AddFreeHorseshoe()
     {       
         // Saves the VideoRefillUsed flag.
-        SaveRoundID();
+        SaveVideoRefillUsed();
         videoButton.gameObject.SetActive(false);
 
         SoundManager.instance.PlaySound(SoundManager.snd_horseshoe_clank);
@@ -244,18 +244,18 @@ public class RefillPopup : MonoBehaviour
         }
 
         UpdateVideoButton();
-        bool activateArrow = false;
+        bool hasEmptySlot = false;
         for (int i = 0; i < 8; i++)
         {
             if (UserData.GetNumberOfHorseShoes(i + 2) == 0)
             {
-                activateArrow = true;
+                hasEmptySlot = true;
             }
         }
         refillPriceText.text = string.Format("{0:n0}", GetRefillPrice());
 
         // If that was the last empty slot, the pop-up switches to the animated full-stock layout.
-        if (!activateArrow)
+        if (!hasEmptySlot)
         {
             arrow.SetActive(false);
             ShowFullState(true);
@@ -272,7 +272,7 @@ public class RefillPopup : MonoBehaviour
         buttonPressed = false;
     }
 
-    private void SaveRoundID()
+    private void SaveVideoRefillUsed()
     {
         PlayerPrefs.SetInt(PlayerPrefsKeys.VideoRefillUsed, 1);
     }
@@ -303,8 +303,8 @@ public class RefillPopup : MonoBehaviour
             RCTween.ScaleIn(refillOnButton.gameObject, 0.4f, 0, RCTween.EaseType_easeOutElastic);
         }
 
-        foreach (RefillHorseshoe horse in horseshoes) {
-            horse.ShowCheckmark();
+        foreach (RefillHorseshoe horseshoe in horseshoes) {
+            horseshoe.ShowCheckmark();
             hasHorseshoes = true;
         }
         // This is false only when the horseshoes array is empty.
@@ -339,9 +339,9 @@ public class RefillPopup : MonoBehaviour
         }
         
 
-        foreach (RefillHorseshoe horse in horseshoes)
+        foreach (RefillHorseshoe horseshoe in horseshoes)
         {
-            horse.HideCheckmark();
+            horseshoe.HideCheckmark();
         }
         bottomText.text = LocalizationManager.GetTranslation("refill_text_info2");
     }
@@ -380,9 +380,9 @@ public class RefillPopup : MonoBehaviour
                 gameUI.CoinsSpent(price);
                 gameUI.UpdatePowerups();
 
-                foreach (RefillHorseshoe horse in horseshoes)
+                foreach (RefillHorseshoe horseshoe in horseshoes)
                 {
-                    horse.Activate();
+                    horseshoe.Activate();
                 }
 
                 // The tweens below start after 0.5 s and last 0.5 s, so they end as this 1 s
@@ -495,16 +495,16 @@ public class RefillPopup : MonoBehaviour
     /// </summary>
     void UpdateVideoButton()
     {
-        bool activateArrow = false;
+        bool hasEmptySlot = false;
         for (int i = 0; i < 8; i++)
         {
             if (UserData.GetNumberOfHorseShoes(i + 2) == 0)
             {
-                activateArrow = true;
+                hasEmptySlot = true;
             }
         }
 
-        if (MGF.ads.IsUnskippableVideoAdReady() && Application.internetReachability != NetworkReachability.NotReachable && activateArrow)
+        if (MGF.ads.IsUnskippableVideoAdReady() && Application.internetReachability != NetworkReachability.NotReachable && hasEmptySlot)
         {
             if (videoButton != null)
             {
