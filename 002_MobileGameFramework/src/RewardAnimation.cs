@@ -22,13 +22,13 @@ public class RewardAnimation : MonoBehaviour
         // and this line throws.
         this.transform.Find("Text").GetComponent<TextMeshProUGUI>().text = text;
         // The target is the current position plus 1.5 on y, so a popup at y 2 rises to y 3.5.
-        RCTweenObject rCTweenObject = new RCTweenObject(this.transform.position.x, this.transform.position.y + 1.5f, this.transform.position.z, 1.4f, 0f, RCTween.EaseType_easeInQuad, false);
-        RCTween.MoveTo(this.gameObject, rCTweenObject);
+        RCTweenObject riseMovement = new RCTweenObject(this.transform.position.x, this.transform.position.y + 1.5f, this.transform.position.z, 1.4f, 0f, RCTween.EaseType_easeInQuad, false);
+        RCTween.MoveTo(this.gameObject, riseMovement);
         RCTween.ScaleTo(this.gameObject, new RCTweenObject(1.6f, 1.6f, 1.6f, 0.3f, 0f, RCTween.EaseType_easeOutQuad, false));
         RCTween.ScaleTo(this.gameObject, new RCTweenObject(1f, 1f, 1f, 0.3f, 0.3f, RCTween.EaseType_easeInQuad, false));
         RCTween.ScaleOut(this.gameObject, 0.3f, 1.1f, RCTween.EaseType_easeInBack);
-        RCTweenObject o = new RCTweenObject(this.startPosition.position.x, this.startPosition.position.y, this.startPosition.position.z, 0.1f, 1.4f, RCTween.EaseType_linear, false);
-        RCTween.MoveTo(this.gameObject, o);
+        RCTweenObject returnMovement = new RCTweenObject(this.startPosition.position.x, this.startPosition.position.y, this.startPosition.position.z, 0.1f, 1.4f, RCTween.EaseType_linear, false);
+        RCTween.MoveTo(this.gameObject, returnMovement);
     }
 
     public void StopAnimation()

@@ -34,19 +34,19 @@ public class SoundFader : MonoBehaviour {
 	void Update(){
         if (timeCounter > 0 && audioSource.isPlaying)
         {
-            // val runs from 0 to 1: with time 2, after 0.5 s the counter is 1.5 and val is 0.25,
+            // progress runs from 0 to 1: with time 2, after 0.5 s the counter is 1.5 and progress is 0.25,
             // so a fade-out from 1 to 0 gives 0.75 and snaps to 0 once it drops below 0.1.
             timeCounter -= Time.deltaTime;
 
             //normale zeitdilatation
-            float val = 1.0f - (timeCounter / time);
+            float progress = 1.0f - (timeCounter / time);
 
             if (currVolume != volumeTarget)
             {
                 //if we are fading out
                 if (startVolume > volumeTarget)
                 {
-                    currVolume = startVolume - ((startVolume - volumeTarget) * val);
+                    currVolume = startVolume - ((startVolume - volumeTarget) * progress);
 
                     if (currVolume < 0.1f)
                     {
@@ -56,7 +56,7 @@ public class SoundFader : MonoBehaviour {
                 //else fade in
                 else
                 {
-                    currVolume = volumeTarget * val;
+                    currVolume = volumeTarget * progress;
                 }
             }
 

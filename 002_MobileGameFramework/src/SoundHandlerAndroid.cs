@@ -79,8 +79,7 @@ public class SoundHandlerAndroid : MonoBehaviour, ISoundHandler
 
                 androidSounds.Add(key, soundID);
 
-                List<int> soundIDs = new List<int>();
-                androidStreamIDs.Add(key, soundIDs);
+                androidStreamIDs.Add(key, new List<int>());
             }
         }
     }

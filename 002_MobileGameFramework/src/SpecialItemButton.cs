@@ -55,9 +55,9 @@ public class SpecialItemButton : MonoBehaviour
         }
     }
 
-    public void SetButtonInteractable(bool b)
+    public void SetButtonInteractable(bool interactable)
     {
-        itemButton.interactable = b;
+        itemButton.interactable = interactable;
     }
 
     public void SprintButtonPresssed()

@@ -30,16 +30,16 @@ public class SponsorshipHandler : MonoBehaviour
         {
             return 0;
         }
-        DateTime dateTime = DateTime.Parse(PlayerPrefs.GetString(PlayerPrefsKeys.LastTimeGotSponsorship));
-        TimeSpan timeSpan = CountdownHelper.GetCurrentTime() - dateTime;
-        int num = Mathf.FloorToInt((float)timeSpan.TotalSeconds);
-        int num2 = waitingTime - num;
-        if (num2 > waitingTime + 100)
+        DateTime lastClaimTime = DateTime.Parse(PlayerPrefs.GetString(PlayerPrefsKeys.LastTimeGotSponsorship));
+        TimeSpan elapsed = CountdownHelper.GetCurrentTime() - lastClaimTime;
+        int elapsedSeconds = Mathf.FloorToInt((float)elapsed.TotalSeconds);
+        int remainingSeconds = waitingTime - elapsedSeconds;
+        if (remainingSeconds > waitingTime + 100)
         {
             FixTimeIssue();
-            num2 = waitingTime;
+            remainingSeconds = waitingTime;
         }
-        return Mathf.Max(0, num2);
+        return Mathf.Max(0, remainingSeconds);
     }
 
     public static void FixTimeIssue()
@@ -49,42 +49,42 @@ public class SponsorshipHandler : MonoBehaviour
 
     public static int GetTotalSponsorship()
     {
-        int num = 0;
+        int totalSponsorship = 0;
         for (int i = 0; i < LevelSelection.tracksTotal; i++)
         {
             if (IsTrackCompleted(i) && HasGotPurseForTrackID(i))
             {
-                num += GetSponsorshipForStars(GetStarsForTrack(i), i);
+                totalSponsorship += GetSponsorshipForStars(GetStarsForTrack(i), i);
             }
         }
         for (int j = ChallengeHandler.bonusIDOffset; j < LevelSelection.bonusTracksTotal + ChallengeHandler.bonusIDOffset; j++)
         {
             if (IsTrackCompleted(j) && HasGotPurseForTrackID(j))
             {
-                num += GetSponsorshipForStars(GetStarsForTrack(j), j);
+                totalSponsorship += GetSponsorshipForStars(GetStarsForTrack(j), j);
             }
         }
-        return num;
+        return totalSponsorship;
     }
 
     public static int GetTotalClaimedPurses()
     {
-        int num = 0;
+        int claimedPurses = 0;
         for (int i = 0; i < LevelSelection.tracksTotal; i++)
         {
             if (IsTrackCompleted(i) && HasGotPurseForTrackID(i))
             {
-                num++;
+                claimedPurses++;
             }
         }
         for (int j = ChallengeHandler.bonusIDOffset; j < LevelSelection.bonusTracksTotal + ChallengeHandler.bonusIDOffset; j++)
         {
             if (IsTrackCompleted(j) && HasGotPurseForTrackID(j))
             {
-                num++;
+                claimedPurses++;
             }
         }
-        return num;
+        return claimedPurses;
     }
 
     public static bool HasClaimedPurse()
@@ -98,19 +98,19 @@ public class SponsorshipHandler : MonoBehaviour
 
     public static int GetTotalStars(bool onlyForClaimedPurses = false)
     {
-        int num = 0;
+        int totalStars = 0;
         for (int i = 0; i < LevelSelection.tracksTotal; i++)
         {
             if (onlyForClaimedPurses)
             {
                 if (IsTrackCompleted(i) && HasGotPurseForTrackID(i))
                 {
-                    num += GetStarsForTrack(i);
+                    totalStars += GetStarsForTrack(i);
                 }
             }
             else
             {
-                num += GetStarsForTrack(i);
+                totalStars += GetStarsForTrack(i);
             }
         }
         for (int j = ChallengeHandler.bonusIDOffset; j < LevelSelection.bonusTracksTotal + ChallengeHandler.bonusIDOffset; j++)
@@ -119,15 +119,15 @@ public class SponsorshipHandler : MonoBehaviour
             {
                 if (IsTrackCompleted(j) && HasGotPurseForTrackID(j))
                 {
-                    num += GetStarsForTrack(j);
+                    totalStars += GetStarsForTrack(j);
                 }
             }
             else
             {
-                num += GetStarsForTrack(j);
+                totalStars += GetStarsForTrack(j);
             }
         }
-        return num;
+        return totalStars;
     }
 
     public static int GetSponsorshipForStars(int stars, int trackID)
@@ -137,61 +137,61 @@ public class SponsorshipHandler : MonoBehaviour
             trackID -= ChallengeHandler.bonusIDOffset;
         }
         int result = 0;
-        float num = (float)stars / (float)(LevelSelection.levelsPerTrack * starsPerLevel);
-        result = (int)((float)coinsSponsorshipTrack * num);
+        float starRatio = (float)stars / (LevelSelection.levelsPerTrack * starsPerLevel);
+        result = (int)(coinsSponsorshipTrack * starRatio);
         return result;
     }
 
     public static int GetStarsForTrack(int trackID)
     {
-        int num = 0;
-        bool flag = false;
+        int stars = 0;
+        bool isBonusTrack = false;
         if (trackID >= ChallengeHandler.bonusIDOffset)
         {
-            flag = true;
+            isBonusTrack = true;
             trackID -= ChallengeHandler.bonusIDOffset;
         }
-        if (flag)
+        if (isBonusTrack)
         {
-            foreach (KeyValuePair<int, int> current in UserData.starsInModules)
+            foreach (KeyValuePair<int, int> entry in UserData.starsInModules)
             {
-                int num2 = current.Key - 1;
-                if (num2 >= ChallengeHandler.bonusIDOffset)
+                int levelIndex = entry.Key - 1;
+                if (levelIndex >= ChallengeHandler.bonusIDOffset)
                 {
-                    num2 -= ChallengeHandler.bonusIDOffset;
-                    if (num2 / LevelSelection.levelsPerTrack == trackID)
+                    levelIndex -= ChallengeHandler.bonusIDOffset;
+                    if (levelIndex / LevelSelection.levelsPerTrack == trackID)
                     {
-                        num += current.Value;
+                        stars += entry.Value;
                     }
                 }
             }
         }
         else
         {
-            foreach (KeyValuePair<int, int> current2 in UserData.starsInModules)
+            foreach (KeyValuePair<int, int> entry in UserData.starsInModules)
             {
-                int num3 = current2.Key - 1;
-                if (num3 / LevelSelection.levelsPerTrack == trackID)
+                int levelIndex = entry.Key - 1;
+                if (levelIndex / LevelSelection.levelsPerTrack == trackID)
                 {
-                    num += current2.Value;
+                    stars += entry.Value;
                 }
             }
         }
-        return num;
+        return stars;
     }
 
     public static bool IsTrackCompleted(int trackID)
     {
-        int num = (trackID + 1) * LevelSelection.levelsPerTrack;
+        int lastLevelID = (trackID + 1) * LevelSelection.levelsPerTrack;
         if (trackID >= ChallengeHandler.bonusIDOffset)
         {
-            num = (trackID + 1 - ChallengeHandler.bonusIDOffset) * LevelSelection.levelsPerTrack;
-            num += ChallengeHandler.bonusIDOffset;
+            lastLevelID = (trackID + 1 - ChallengeHandler.bonusIDOffset) * LevelSelection.levelsPerTrack;
+            lastLevelID += ChallengeHandler.bonusIDOffset;
         }
-        if (UserData.starsInModules.ContainsKey(num))
+        if (UserData.starsInModules.ContainsKey(lastLevelID))
         {
-            int num2 = UserData.starsInModules[num];
-            if (num2 != 0)
+            int stars = UserData.starsInModules[lastLevelID];
+            if (stars != 0)
             {
                 return true;
             }
@@ -201,10 +201,10 @@ public class SponsorshipHandler : MonoBehaviour
 
     public static bool HasGotPurseForTrackID(int trackID)
     {
-        string[] array = PlayerPrefs.GetString(PlayerPrefsKeys.GotPurseForTrack).Split(","[0]);
-        for (int i = 0; i < array.Length; i++)
+        string[] purseTrackIDs = PlayerPrefs.GetString(PlayerPrefsKeys.GotPurseForTrack).Split(","[0]);
+        for (int i = 0; i < purseTrackIDs.Length; i++)
         {
-            if (!(array[i] == string.Empty) && int.Parse(array[i]) == trackID)
+            if (!(purseTrackIDs[i] == string.Empty) && int.Parse(purseTrackIDs[i]) == trackID)
             {
                 return true;
             }
@@ -216,8 +216,7 @@ public class SponsorshipHandler : MonoBehaviour
     {
         if (!HasGotPurseForTrackID(trackID))
         {
-            string @string = PlayerPrefs.GetString(PlayerPrefsKeys.GotPurseForTrack);
-            PlayerPrefs.SetString(PlayerPrefsKeys.GotPurseForTrack, @string + trackID + ",");
+            PlayerPrefs.SetString(PlayerPrefsKeys.GotPurseForTrack, PlayerPrefs.GetString(PlayerPrefsKeys.GotPurseForTrack) + trackID + ",");
         }
     }
 
@@ -228,8 +227,8 @@ public class SponsorshipHandler : MonoBehaviour
             trackID -= ChallengeHandler.bonusIDOffset;
         }
         int result = 0;
-        float num = (float)stars / (float)(LevelSelection.levelsPerTrack * starsPerLevel);
-        result = (int)((float)coinsPurseTrack * num);
+        float starRatio = (float)stars / (LevelSelection.levelsPerTrack * starsPerLevel);
+        result = (int)(coinsPurseTrack * starRatio);
         return result;
     }
 }

@@ -265,14 +265,14 @@ public class SponsorshipPopup : MonoBehaviour
     {
         if (PlayFabHandler.instance != null)
         {
-            string temp = string.Empty;
+            string firstName = string.Empty;
             // Appending to an empty string turns a null firstName into "", so the length check
             // covers both null and empty names.
-            temp += PlayFabHandler.instance.firstName;
+            firstName += PlayFabHandler.instance.firstName;
 
             // A known first name hides the Facebook button and shows the full name; otherwise the
             // button is shown and the name is cleared.
-            if (temp.Length != 0)
+            if (firstName.Length != 0)
             {
                 facebookButton.SetActive(false);
                 playerNameText.text = PlayFabHandler.instance.firstName + " " + PlayFabHandler.instance.lastName;

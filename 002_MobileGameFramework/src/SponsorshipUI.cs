@@ -69,10 +69,10 @@ public class SponsorshipUI : MonoBehaviour
 
     private string FormatTime(int seconds)
     {
-        string text = Mathf.Floor((float)(seconds / 3600)).ToString();
-        string text2 = Mathf.Floor((float)(seconds / 60 % 60)).ToString("00");
-        string text3 = Mathf.Floor((float)(seconds % 60)).ToString("00");
-        return text + ":" + text2 + ":" + text3;
+        string hours = Mathf.Floor(seconds / 3600).ToString();
+        string minutes = Mathf.Floor(seconds / 60 % 60).ToString("00");
+        string secs = Mathf.Floor(seconds % 60).ToString("00");
+        return hours + ":" + minutes + ":" + secs;
     }
 
     private int GetLevelsUntilSponsorship()

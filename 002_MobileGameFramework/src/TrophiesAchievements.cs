@@ -4,12 +4,12 @@ public static class TrophiesAchievements
 {
     public static void UpdateTrophiesAchievement()
     {
-        int playerUnlockedModules = ChallengeHandler.instance.GetTrophyQuantity();
+        int trophyCount = ChallengeHandler.instance.GetTrophyQuantity();
 
 
-        AchievementIDs.CHALLENGES_1.SetAchievementTo(playerUnlockedModules);
-        AchievementIDs.CHALLENGES_2.SetAchievementTo(playerUnlockedModules);
-        AchievementIDs.CHALLENGES_3.SetAchievementTo(playerUnlockedModules);
-        AchievementIDs.CHALLENGES_4.SetAchievementTo(playerUnlockedModules);
+        AchievementIDs.CHALLENGES_1.SetAchievementTo(trophyCount);
+        AchievementIDs.CHALLENGES_2.SetAchievementTo(trophyCount);
+        AchievementIDs.CHALLENGES_3.SetAchievementTo(trophyCount);
+        AchievementIDs.CHALLENGES_4.SetAchievementTo(trophyCount);
     }
 }

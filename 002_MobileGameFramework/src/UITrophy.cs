@@ -30,8 +30,8 @@ public class UITrophy : MonoBehaviour {
 		this.gameObject.transform.localScale = new Vector3(0.0f, 0.0f, 0.0f);
 		RCTween.ScaleTo(this.gameObject, new RCTweenObject(1, 1, 1, 0.2f, delay, RCTween.EaseType_linear, true));
 
-		RCTweenObject tw = new RCTweenObject(trophyTargetPos.x, trophyTargetPos.y, this.transform.position.z, 1f, delay, RCTween.EaseType_easeInOutQuad, false);
-		RCTween.MoveTo(this.gameObject , tw);
+		RCTweenObject inMovement = new RCTweenObject(trophyTargetPos.x, trophyTargetPos.y, this.transform.position.z, 1f, delay, RCTween.EaseType_easeInOutQuad, false);
+		RCTween.MoveTo(this.gameObject , inMovement);
 		RCTween.ScaleOut(this.gameObject, 0.2f, delay+0.8f, RCTween.EaseType_linear);
 		StartCoroutine(UpdateCounter(1f + delay));
 

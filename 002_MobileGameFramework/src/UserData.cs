@@ -327,13 +327,13 @@ public class UserData
 
 	public static bool IsCoinCardCollected(int levelID)
 	{
-		int max = 18; // only 18 levels in each track
-		int trackID = (levelID - 1) / max;
+		int levelsPerTrack = LevelSelection.levelsPerTrack; // only 18 levels in each track
+		int trackID = (levelID - 1) / levelsPerTrack;
 		trackID++;
 
-		int max2 = (trackID - 1) * max + max;
-		int min2 = (trackID - 1) * max + 1;
-		for (int i = min2; i <= max2; i++)
+		int lastLevelID = (trackID - 1) * levelsPerTrack + levelsPerTrack;
+		int firstLevelID = (trackID - 1) * levelsPerTrack + 1;
+		for (int i = firstLevelID; i <= lastLevelID; i++)
 		{
 			if (coinCardsCollected.Contains(i))
 			{
@@ -346,12 +346,12 @@ public class UserData
 
 	public static bool IsWildCardCollected(int levelID)
 	{
-		int max = 18; // only 18 levels in each track
-		int trackID = (levelID - 1) / max + 1;
+		int levelsPerTrack = LevelSelection.levelsPerTrack; // only 18 levels in each track
+		int trackID = (levelID - 1) / levelsPerTrack + 1;
 		
-		int max2 = (trackID - 1) * max + max;
-		int min2 = (trackID - 1) * max + 1;
-		for (int i = min2; i <= max2; i++)
+		int lastLevelID = (trackID - 1) * levelsPerTrack + levelsPerTrack;
+		int firstLevelID = (trackID - 1) * levelsPerTrack + 1;
+		for (int i = firstLevelID; i <= lastLevelID; i++)
 		{
 			if (wildCardsCollected.Contains(i))
 			{
@@ -364,12 +364,12 @@ public class UserData
 
 	public static bool IsSprintCardCollected(int levelID)
 	{
-		int max = 18; // only 18 levels in each track
-		int trackID = (levelID - 1) / max + 1;
+		int levelsPerTrack = LevelSelection.levelsPerTrack; // only 18 levels in each track
+		int trackID = (levelID - 1) / levelsPerTrack + 1;
 		
-		int max2 = (trackID - 1) * max + max;
-		int min2 = (trackID - 1) * max + 1;
-		for (int i = min2; i <= max2; i++)
+		int lastLevelID = (trackID - 1) * levelsPerTrack + levelsPerTrack;
+		int firstLevelID = (trackID - 1) * levelsPerTrack + 1;
+		for (int i = firstLevelID; i <= lastLevelID; i++)
 		{
 			if (sprintCardsCollected.Contains(i))
 			{
@@ -510,22 +510,22 @@ public class UserData
 		string challengesStr = string.Empty;
 
 		// retry data
-		foreach (var item in retryData)
+		foreach (var entry in retryData)
 		{
-			retryDataStr += item.Key + ":" + item.Value + ";";
+			retryDataStr += entry.Key + ":" + entry.Value + ";";
 		}
 
 		// starsInModules
-		foreach (var item in starsInModules)
+		foreach (var entry in starsInModules)
 		{
-			starsInModulesStr += item.Key + ":" + item.Value + ";";
+			starsInModulesStr += entry.Key + ":" + entry.Value + ";";
 		}
 
 		// medalsInLevels
-		foreach (var item in medalsInLevels)
+		foreach (var entry in medalsInLevels)
 		{
-			medalsInLevelsStr += item.Key.ToString();
-			foreach (int medal in item.Value)
+			medalsInLevelsStr += entry.Key.ToString();
+			foreach (int medal in entry.Value)
 			{
 				medalsInLevelsStr += ":" + medal;
 			}
@@ -533,44 +533,44 @@ public class UserData
 		}
 
 		// coinCardsCollected
-		foreach (int item in coinCardsCollected)
+		foreach (int levelID in coinCardsCollected)
 		{
-			coinCardsCollectedStr += item + ";";
+			coinCardsCollectedStr += levelID + ";";
 		}
 
 		// wildCardsCollected
-		foreach (int item in wildCardsCollected)
+		foreach (int levelID in wildCardsCollected)
 		{
-			wildCardsCollectedStr += item + ";";
+			wildCardsCollectedStr += levelID + ";";
 		}
 
 		// sprintCardsCollected
-		foreach (int item in sprintCardsCollected)
+		foreach (int levelID in sprintCardsCollected)
 		{
-			sprintCardsCollectedStr += item + ";";
+			sprintCardsCollectedStr += levelID + ";";
 		}
 
 		// finishedModules
-		foreach (int item in finishedModules)
+		foreach (int moduleID in finishedModules)
 		{
-			finishedModulesStr += item + ";";
+			finishedModulesStr += moduleID + ";";
 		}
 
 		// unlockedModules
-		foreach (int item in unlockedModules)
+		foreach (int moduleID in unlockedModules)
 		{
-			unlockedModulesStr += item + ";";
+			unlockedModulesStr += moduleID + ";";
 		}
 
 		// continueRetryModules
-		foreach (int item in continueRetryModules)
+		foreach (int moduleID in continueRetryModules)
 		{
-			retryStr += item + ";";
+			retryStr += moduleID + ";";
 		}
 
-		foreach (int item in finishedChallenges)
+		foreach (int challengeID in finishedChallenges)
 		{
-			challengesStr += item + ";";
+			challengesStr += challengeID + ";";
 		}
 
 		PlayerPrefs.SetString(PlayerPrefsKeys.RetryData, retryDataStr);
