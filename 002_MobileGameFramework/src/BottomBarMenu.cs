@@ -45,7 +45,7 @@ public class BottomBarMenu : MonoBehaviour
             notificationBubble.SetActive(true);
         }
 
-        //wir kÃ¶nnen das genutzte Scene Schema reinladen und daran erkennen, ob ein Bonus Map laden soll oder nicht
+        //wir können das genutzte Scene Schema reinladen und daran erkennen, ob ein Bonus Map laden soll oder nicht
         if (SceneManager.GetActiveScene().name.Contains("Bonus"))
         {
             buttonMain.transform.localScale = new Vector2(0.95f, 0.95f);
