@@ -227,9 +227,6 @@ public class GameOverPopup : MonoBehaviour
 			currentTrackID += ChallengeHandler.bonusIDOffset;
 
 		progressBar.SetProgress((float)SponsorshipHandler.GetStarsForTrack(currentTrackID) / (LevelSelection.levelsPerTrack * starsPerLevel), false, 0.0f);
-		int tempTrackID = currentTrackID;
-		if (tempTrackID >= ChallengeHandler.bonusIDOffset)
-			tempTrackID -= ChallengeHandler.bonusIDOffset;
 
 		if (SponsorshipHandler.HasGotPurseForTrackID(currentTrackID) && SponsorshipHandler.IsTrackCompleted(currentTrackID))
 		{
@@ -478,9 +475,6 @@ public class GameOverPopup : MonoBehaviour
 			progressBar.SetProgress((float)stars / (LevelSelection.levelsPerTrack * starsPerLevel), false, 0.0f);
 
 		starsText.text = stars + "/" + (LevelSelection.levelsPerTrack * starsPerLevel);
-		int tempTrackID = currentTrackID;
-		if (tempTrackID >= ChallengeHandler.bonusIDOffset)
-			tempTrackID -= ChallengeHandler.bonusIDOffset;
 
 		if (SponsorshipHandler.HasGotPurseForTrackID(currentTrackID) && SponsorshipHandler.IsTrackCompleted(currentTrackID))
 		{
@@ -508,9 +502,6 @@ public class GameOverPopup : MonoBehaviour
 	{
 		purse1Icon.SetActive(false);
 		purse2Icon.SetActive(false);
-		int tempTrackID = currentTrackID;
-		if (tempTrackID >= ChallengeHandler.bonusIDOffset)
-			tempTrackID -= ChallengeHandler.bonusIDOffset;
 		coinsText.text = SponsorshipHandler.GetSponsorshipForStars(SponsorshipHandler.GetStarsForTrack(currentTrackID), currentTrackID).ToString("N0") + "/" + SponsorshipHandler.coinsSponsorshipTrack.ToString("N0");
 		sponsorshipIcon.SetActive(true);
 
