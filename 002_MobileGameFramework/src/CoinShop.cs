@@ -693,7 +693,7 @@ public class CoinShop : MonoBehaviour {
 		yield return new WaitForSeconds (delay);
 
 		Vector3 startPos = new Vector3 (0, 0, 0);
-		GameObject coinGO = Instantiate (CoinPrefab, startPos, Quaternion.identity, Canvas.transform) as GameObject;
+		GameObject coinGO = Instantiate (CoinPrefab, startPos, Quaternion.identity, Canvas.transform);
 		Vector2 transformedPos = WorldToCanvasPosition(Canvas.GetComponent<RectTransform>(), Camera.main, startGO.transform.position);
 
 		startPos.x = transformedPos.x + UnityEngine.Random.Range (-100f, 100f);

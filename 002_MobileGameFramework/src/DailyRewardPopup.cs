@@ -242,7 +242,7 @@ public class DailyRewardPopup : MonoBehaviour {
 	IEnumerator GiveReward(float delay, int day) {
 		yield return new WaitForSeconds (delay);
 		for (int i = 0; i < 30; i++) {
-			GameObject tempCoin = Instantiate (coinIcon, Vector3.zero, Quaternion.identity, this.transform) as GameObject;
+			GameObject tempCoin = Instantiate (coinIcon, Vector3.zero, Quaternion.identity, this.transform);
 			tempCoin.GetComponent<RectTransform> ().localPosition = WorldToCanvasPosition (
 				gameObject.GetComponent <RectTransform> (), Camera.main, nextBonusPanel1.transform.position);
 		}

@@ -765,7 +765,7 @@ public class GameOverPopup : MonoBehaviour
 			coinAmount = 20;
 		for (int i = 0; i < coinAmount; i++)
 		{
-			GameObject newCoin = Instantiate(CoinPrefab, coinPosition, Quaternion.identity, uiCanvas.transform) as GameObject;
+			GameObject newCoin = Instantiate(CoinPrefab, coinPosition, Quaternion.identity, uiCanvas.transform);
 			if (purse)
 			{
 				newCoin.GetComponent<UICoin>().targetPosGOName = string.Empty;
@@ -780,7 +780,7 @@ public class GameOverPopup : MonoBehaviour
 			}
 			newCoin.GetComponent<RectTransform>().localPosition = coinPosition ;
 		}
-		GameObject newLabel = Instantiate(AddCoinsLabelPrefab, coinPosition, Quaternion.identity, uiCanvas.transform) as GameObject;
+		GameObject newLabel = Instantiate(AddCoinsLabelPrefab, coinPosition, Quaternion.identity, uiCanvas.transform);
 		newLabel.GetComponent<RectTransform>().localPosition = coinPosition;
 		newLabel.GetComponent<AddCoinsLabel>().coinsAmount = amount;
 	}
